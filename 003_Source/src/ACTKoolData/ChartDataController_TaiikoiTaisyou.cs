@@ -1,0 +1,9 @@
+namespace ACTKoolData
+{
+    public enum WipeType
+    {
+        None,
+        FadeIn,
+        FadeOut
+    }
+}
