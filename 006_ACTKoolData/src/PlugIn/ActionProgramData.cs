@@ -4,7 +4,6 @@ using Microsoft.Xna.Framework.Content;
 using ACTKoolData.Animation;
 using ACTKoolData.Material;
 using ACTKoolData.Menu;
-using ACTKoolData.Tool;
 
 namespace ACTKoolData.PlugIn
 {

@@ -46,7 +46,7 @@ namespace ACPlayer
 			// アニメーションの境界線を描画するテクスチャ
 			if (CollisionTexture == null)
 			{
-				CollisionTexture = new Texture2D(acPlayerEngine.Game.GraphicsDevice, 1, 1, 1, TextureUsage.None, SurfaceFormat.Color);
+				CollisionTexture = new Texture2D(acPlayerEngine.Game.GraphicsDevice, 1, 1, false, SurfaceFormat.Color);
 				CollisionTexture.SetData(new Color[] { Color.White });
 			}
 

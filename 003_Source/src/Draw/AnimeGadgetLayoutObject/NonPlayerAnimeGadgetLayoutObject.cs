@@ -1,6 +1,7 @@
 using ACTKoolData;
 using ACTKoolData.Material;
 using ACTKoolData.PlugIn;
+using AnimeGadgetParam = ACTKoolData.PlugIn.AnimeGadgetParam;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using System;

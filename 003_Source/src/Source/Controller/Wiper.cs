@@ -3,7 +3,6 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
-using ACTKoolData.BaseObject;
 using ACTKoolData.PlugIn;
 
 namespace ACTKoolData
@@ -59,7 +58,7 @@ namespace ACTKoolData
         /// </summary>
         public void Initialize(GraphicsDevice graphicsDevice)
         {
-            this.wipeTexture = new Texture2D(graphicsDevice, 1, 1, 1, TextureUsage.None, SurfaceFormat.Color);
+            this.wipeTexture = new Texture2D(graphicsDevice, 1, 1, false, SurfaceFormat.Color);
             this.wipeTexture.SetData(new Color[] { Color.White });
             this.wipeRect = Rectangle.Empty;
         }

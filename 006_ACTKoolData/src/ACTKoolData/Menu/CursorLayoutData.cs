@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Content;
 using ACTKoolData.Menu;
-using ACTKoolData.Menu.Cursor;
 using ACTKoolData.Material;
  
 namespace ACTKoolData.Menu

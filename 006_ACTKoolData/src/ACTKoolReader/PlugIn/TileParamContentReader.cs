@@ -8,7 +8,7 @@ namespace ACTKoolData.Reader.PlugIn
 			PlugInContentManager pcm = input.ContentManager as PlugInContentManager;
 
 			//プロジェクトデータを取得
-			Material.MaterialData md = pcm.ProjectData.MaterialData;
+			ACTKoolData.Material.MaterialData md = pcm.ProjectData.MaterialData;
 
 			//プラグインデータを取得
 			ACTKoolData.PlugIn.PlugInData pid = pcm.PlugInData;

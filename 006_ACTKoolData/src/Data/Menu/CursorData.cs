@@ -16,6 +16,12 @@ namespace ACTKoolData.Menu
         }
 
         public void Draw(SpriteBatch sb, StatusData statusData,
+            int frameIdx, TimeSpan time, DrawParam drawParam)
+        {
+            Draw(sb, statusData, frameIdx, time, drawParam, 0f);
+        }
+
+        public void Draw(SpriteBatch sb, StatusData statusData,
             int frameIdx, TimeSpan time, DrawParam drawParam, float layerDepth)
         {
             if (null == statusData || !AnimeInfoData.IsDraw) return;

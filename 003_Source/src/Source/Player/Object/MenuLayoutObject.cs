@@ -6,7 +6,6 @@ using Microsoft.Xna.Framework.Input;
 using ACTKoolData;
 using ACTKoolData.Animation;
 using ACTKoolData.Menu;
-using ACTKoolData.BaseObject;
 
 namespace ACPlayer.Object
 {

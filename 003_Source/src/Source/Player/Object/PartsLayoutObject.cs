@@ -5,7 +5,6 @@ using Microsoft.Xna.Framework.Graphics;
 using ACTKoolData;
 using ACTKoolData.Animation;
 using ACTKoolData.Menu;
-using ACTKoolData.BaseObject;
 
 namespace ACPlayer.Object
 {

@@ -364,7 +364,7 @@ namespace ACPlayer.Object
             drawParam.Offset -= CameraGadgetLayoutObject.Location;
             for (int i = CanvasLayerObjects.Length - 1; 0 <= i; i--)
             {
-                sb.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.FrontToBack, SaveStateMode.None);
+                sb.Begin(SpriteSortMode.FrontToBack, BlendState.AlphaBlend);
                 CanvasLayerObjects[i].Draw(sb, drawParam);
                 sb.End();
             }

@@ -39,6 +39,11 @@ namespace ACPlayer.Object
         private bool open;
 
         /// <summary>
+        /// 大きさ(中央のキャンバスの大きさ)を取得
+        /// </summary>
+        public override Vector2 Size => this.centerCanvasObject == null ? Vector2.Zero : this.centerCanvasObject.Size;
+
+        /// <summary>
         /// 表示状態を取得
         /// </summary>
         public bool IsOpen

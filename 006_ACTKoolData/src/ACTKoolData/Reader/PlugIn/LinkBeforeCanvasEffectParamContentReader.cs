@@ -18,7 +18,7 @@ namespace ACTKoolData.Reader.PlugIn
 		/// <returns>Linkのシーン遷移時（前）のパラメータ</returns>
 		protected override LinkBeforeCanvasEffectParam Read(ContentReader input, LinkBeforeCanvasEffectParam existingInstance)
 		{
-			Material.MaterialData	materialData = (input.ContentManager as ProjectContentManager).ProjectData.MaterialData;
+			ACTKoolData.Material.MaterialData	materialData = (input.ContentManager as ProjectContentManager).ProjectData.MaterialData;
 
 			LinkBeforeCanvasEffectParam	effectParam = base.Read(input, new LinkBeforeCanvasEffectParam());
 

@@ -116,7 +116,7 @@ namespace ACPlayer.Object
 			AnimeGadgetLayoutObject playerGadgetLayoutObject = acPlayerEngine.PlayerGadgetLayoutObject;
 			if (playerGadgetLayoutObject != null && playerGadgetLayoutObject != animeGadgetLayoutObject) {
 				if (SrcData.CheckPlayer) {
-					PlayerControlData.PlayerDirType playerDirType = animeGadgetLayoutObject.GetTargetDir(playerGadgetLayoutObject);
+					DirType playerDirType = animeGadgetLayoutObject.GetTargetDir(playerGadgetLayoutObject);
 					if (playerDirType == SrcData.PlayerDir) {
 						if (!SrcData.And) return;
 					} else if (SrcData.And) return;

@@ -2,6 +2,7 @@ using System;
 using ACTKoolData;
 using ACTKoolData.Animation;
 using ACTKoolData.PlugIn;
+using AnimeGadgetParam = ACTKoolData.PlugIn.AnimeGadgetParam;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 

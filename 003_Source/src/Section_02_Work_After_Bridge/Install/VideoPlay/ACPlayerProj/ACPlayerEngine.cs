@@ -20,6 +20,7 @@ namespace ACPlayer
 	public class ACPlayerEngine : DrawableGameComponent
 	{
 		public ProjectData ProjectData { get; private set; }
+		public SwitchItem ExitSwitchItem { get; private set; }
 		public StorageComponent StorageComponent { get; set; }
 		private AudioEngine audioEngine;
 		private SoundBank bgmSoundBank;
@@ -202,6 +203,7 @@ namespace ACPlayer
 			Wiper.Initialize(Game.GraphicsDevice);
 			projectContentManager = new ACTKoolData.Reader.ProjectContentManager(Game.Services, "Content");
 			ProjectData = projectContentManager.Load<ProjectData>("ProjectData");
+			ExitSwitchItem = ProjectData.MaterialData.GetSwitchItem("Exit");
 			CurrentPlugInData = LoadPlugInData(ProjectData.StartPlugInTypeName);
 			CanvasData canvasData = CurrentPlugInData.GetCanvasData(ProjectData.StartCanvasName);
 			FlowchartLinkData flowchartLinkData = ProjectData.GetFlowchartLinkData(
@@ -445,6 +447,7 @@ namespace ACPlayer
 
 
 
+						{
 						int fileIdx = (int)ProjectData.GetMemoryItem(MemoryType.SaveFileIdx).Value - 1;
 						if (0 <= fileIdx && fileIdx < MaxDataFile)
 						{
@@ -498,6 +501,7 @@ namespace ACPlayer
 								}
 							}
 							return;
+						}
 						}
 					}
 

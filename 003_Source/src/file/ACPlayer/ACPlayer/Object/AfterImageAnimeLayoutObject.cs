@@ -5,7 +5,6 @@ using Microsoft.Xna.Framework.Graphics;
 
 using ACTKoolData;
 using ACTKoolData.Animation;
-using ACTKoolData.Layout;
 using ACTKoolData.PlugIn;
 
 namespace ACPlayer.Object
@@ -58,6 +57,13 @@ namespace ACPlayer.Object
         {
             
         }
+
+		/// <summary>
+		/// 残像は当たり判定を持たない
+		/// </summary>
+		public override void UpdateCollision(ACPlayerEngine acPlayerEngine)
+		{
+		}
 
 		#endregion
 

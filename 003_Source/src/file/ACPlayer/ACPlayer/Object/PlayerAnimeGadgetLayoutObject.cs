@@ -10,7 +10,6 @@ using Microsoft.Xna.Framework.Media;
 
 using ACTKoolData;
 using ACTKoolData.Material;
-using ACTKoolData.Layout;
 using ACTKoolData.PlugIn;
 using ACTKoolData.Menu;
 using ACTKoolData.Animation;

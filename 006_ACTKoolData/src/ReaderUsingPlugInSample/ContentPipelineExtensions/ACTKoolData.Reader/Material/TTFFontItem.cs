@@ -37,6 +37,21 @@ namespace ACTKoolData.Material
 			Vector2 drawPos, float left, float width, int columnSpace, Color color,
 			float layerDepth)
 		{
+			Vector2 position = drawPos;
+			bool hasLetter = false;
+			int end = drawLineData.Index + drawLineData.Count;
+			for (int i = drawLineData.Index; i < end; i++)
+			{
+				char letter = drawLineData.Line[i];
+				//フォントに無い文字は飛ばす
+				if (!_SpriteFont.Characters.Contains(letter)) continue;
+
+				string letterText = letter.ToString();
+				if (hasLetter) position.X += _SpriteFont.Spacing + columnSpace;
+				sb.DrawString(_SpriteFont, letterText, position, color, 0f, Vector2.Zero, 1f, SpriteEffects.None, layerDepth);
+				position.X += _SpriteFont.MeasureString(letterText).X;
+				hasLetter = true;
+			}
 		}
 
 		/// <summary>
@@ -51,7 +66,35 @@ namespace ACTKoolData.Material
 		protected override Vector2 MeasureLine(char[] line, int columnSpace,
 			int rangeWidth, List<DrawLineData> drawLineDataList, ref int lineIdx)
 		{
-			return Vector2.Zero;
+			int index = lineIdx;
+			float lineWidth = 0f;
+			bool hasLetter = false;
+			while (lineIdx < line.Length && line[lineIdx] != '\n' && line[lineIdx] != '\0')
+			{
+				char letter = line[lineIdx];
+				//フォントに無い文字は飛ばす
+				if (_SpriteFont.Characters.Contains(letter))
+				{
+					float letterWidth = _SpriteFont.MeasureString(letter.ToString()).X;
+					float nextWidth = hasLetter ? lineWidth + _SpriteFont.Spacing + columnSpace + letterWidth : letterWidth;
+					//最低1文字は入れる
+					if (hasLetter && nextWidth > rangeWidth) break;
+					lineWidth = nextWidth;
+					hasLetter = true;
+				}
+				lineIdx++;
+			}
+
+			DrawLineData drawLineData = new DrawLineData();
+			drawLineData.Line = line;
+			drawLineData.Index = index;
+			drawLineData.Count = lineIdx - index;
+			drawLineData.Size = new Vector2(lineWidth, _SpriteFont.LineSpacing);
+			drawLineDataList.Add(drawLineData);
+
+			//改行を飛ばす
+			if (lineIdx < line.Length && line[lineIdx] == '\n') lineIdx++;
+			return drawLineData.Size;
 		}
 	}
 }

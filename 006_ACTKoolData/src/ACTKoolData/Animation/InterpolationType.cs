@@ -1,0 +1,12 @@
+namespace ACTKoolData.Animation
+{
+    /// <summary>
+    /// フレーム補間の種類です。
+    /// </summary>
+    public enum InterpolationType
+    {
+        None,
+        Linear,
+        LinearReverse
+    }
+}

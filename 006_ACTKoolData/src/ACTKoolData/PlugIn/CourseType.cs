@@ -1,0 +1,12 @@
+namespace ACTKoolData.PlugIn
+{
+    /// <summary>
+    /// コースの種類です。
+    /// </summary>
+    public enum CourseType
+    {
+        Line,
+        Curve,
+        CurveLoop
+    }
+}

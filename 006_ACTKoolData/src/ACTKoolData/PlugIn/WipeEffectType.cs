@@ -1,0 +1,12 @@
+namespace ACTKoolData.PlugIn
+{
+    /// <summary>
+    /// ワイプ効果の種類です。
+    /// </summary>
+    public enum WipeEffectType
+    {
+        None,
+        Black,
+        White
+    }
+}
