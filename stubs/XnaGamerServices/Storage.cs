@@ -33,16 +33,6 @@ namespace Microsoft.Xna.Framework.Storage
         /// <returns>Container</returns>
         public StorageContainer OpenContainer(string titleName)
         {
-            if (titleName == null)
-            {
-                throw new ArgumentNullException("titleName");
-            }
-            if (titleName.Trim().Length == 0 || titleName == "." || titleName == ".."
-                || titleName.IndexOfAny(System.IO.Path.GetInvalidFileNameChars()) >= 0
-                || titleName.IndexOf('\\') >= 0)
-            {
-                throw new ArgumentException("Not a valid container name: " + titleName, "titleName");
-            }
             string path = System.IO.Path.Combine(SaveRoot(), titleName);
             Directory.CreateDirectory(path);
             return new StorageContainer(path);
@@ -59,17 +49,11 @@ namespace Microsoft.Xna.Framework.Storage
                 return System.IO.Path.GetFullPath(dir);
             }
             string dataHome = Environment.GetEnvironmentVariable("XDG_DATA_HOME");
-            if (!string.IsNullOrEmpty(dataHome) && System.IO.Path.IsPathRooted(dataHome))
+            if (!string.IsNullOrEmpty(dataHome))
             {
                 return System.IO.Path.Combine(dataHome, "ACTKool");
             }
-            string home = Environment.GetEnvironmentVariable("HOME");
-            if (string.IsNullOrEmpty(home))
-            {
-                home = Environment.GetFolderPath(Environment.SpecialFolder.UserProfile,
-                    Environment.SpecialFolderOption.DoNotVerify);
-            }
-            return System.IO.Path.Combine(home, ".local", "share", "ACTKool");
+            return System.IO.Path.Combine(Environment.GetEnvironmentVariable("HOME"), ".local", "share", "ACTKool");
         }
     }
 
@@ -95,14 +79,7 @@ namespace Microsoft.Xna.Framework.Storage
         /// </summary>
         public string Path
         {
-            get
-            {
-                if (this.IsDisposed)
-                {
-                    throw new ObjectDisposedException("StorageContainer");
-                }
-                return this.path;
-            }
+            get { return this.path; }
         }
 
         /// <summary>

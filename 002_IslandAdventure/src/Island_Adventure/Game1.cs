@@ -8,7 +8,6 @@ using Microsoft.Xna.Framework.Media;
 using System.Resources;
 
 using ACPlayer;
-using ACPlayer.Items;
 
 namespace Island_Adventure
 {
