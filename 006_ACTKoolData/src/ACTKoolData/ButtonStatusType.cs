@@ -1,7 +1,7 @@
 namespace ACTKoolData
 {
     /// <summary>
-    /// ボタンの状態の種類です。Push/Hold/KeyHoldOn は Press、UpToDown は Impact、DownToUp は Release の別名です。
+    /// ボタンの状態の種類です。Push/Hold/KeyHoldOn は Press、UpToDown は Impact の別名です。Release は離れている間、DownToUp は離した瞬間です。
     /// </summary>
     public enum ButtonStatusType
     {
@@ -13,7 +13,7 @@ namespace ACTKoolData
         Impact,
         UpToDown = Impact,
         Release,
-        DownToUp = Release,
+        DownToUp,
         Repeat
     }
 }

@@ -256,6 +256,7 @@ namespace ACPlayer
                     case ActBst.Press:
                         return pressButtonType;
                     case ActBst.Release:
+                    case ActBst.DownToUp:
                         return releaseButtonType;
                     case ActBst.Impact:
                         return impactButtonType;
