@@ -1,0 +1,69 @@
+using System.Linq;
+using ACPlayer;
+using Microsoft.Xna.Framework;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace ACTKool.Tests
+{
+    /// <summary>
+    /// Plays a game in the test: game 002's own Game1 with the sample content, frame by frame, with the pad stand-in.
+    /// Games are not disposed: MonoGame's dispose quits SDL, which would take the virtual pad with it.
+    /// </summary>
+    static class Play
+    {
+        static Play()
+        {
+            StartupHook.Initialize();
+        }
+
+        /// <summary>
+        /// Starts the game and runs its first frame (the engine loads the project there).
+        /// </summary>
+        public static Game Start()
+        {
+            Game game = new Island_Adventure.Game1();
+            game.RunOneFrame();
+            return game;
+        }
+
+        /// <summary>
+        /// The engine the game added.
+        /// </summary>
+        public static ACPlayerEngine Engine(Game game)
+        {
+            return game.Components.OfType<ACPlayerEngine>().Single();
+        }
+
+        /// <summary>
+        /// Runs frames (1/60 s each).
+        /// </summary>
+        public static void Frames(Game game, int count)
+        {
+            for (int i = 0; i < count; i++) game.RunOneFrame();
+        }
+
+        /// <summary>
+        /// Runs frames until the wipe (fade) has ended.
+        /// </summary>
+        public static void UntilWiped(Game game)
+        {
+            for (int i = 0; i < 600 && (i < 2 || Engine(game).Wiper.Wipe); i++) game.RunOneFrame();
+        }
+
+        /// <summary>
+        /// Presses a pad button (SDL order: 0 A, 1 B, 2 X, 3 Y, 4 Back, 6 Start, 11-14 DPad up/down/left/right)
+        /// for a few frames and releases it.
+        /// </summary>
+        public static void Press(Game game, int button)
+        {
+            StartupHook.Press(button);
+            Frames(game, 4);
+            StartupHook.Release(button);
+            Frames(game, 4);
+        }
+
+        public const int ButtonA = 0, ButtonB = 1, ButtonX = 2, ButtonY = 3, BackButton = 4, StartButton = 6, DPadUp = 11, DPadDown = 12, DPadLeft = 13, DPadRight = 14;
+    }
+}
