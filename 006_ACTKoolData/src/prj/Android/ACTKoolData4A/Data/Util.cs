@@ -231,7 +231,7 @@ namespace ACTKoolData
                 //桁区切り回数のインデックスをインクリメント
                 if (grpIdx < numberGroupSizes.Length - 1)
                     grpIdx++;
-                grpCount = numberGroupSizes[grpIdx];
+                grpCount = numberGroupSizes[grpIdx] - 1;
             }
         }
 
