@@ -1025,7 +1025,7 @@ namespace ContentWriter
             ("TitleCursor", MemoryType.User, 0f),
             ("FileCursor", MemoryType.User, 0f),
             ("PauseCursor", MemoryType.User, 0f),
-            ("ShopCursor", MemoryType.User, 0f),
+            ("ShopCursor", MemoryType.User, 1f),
             ("PotionCount", MemoryType.User, 0f),
             ("SwordCount", MemoryType.User, 0f),
             ("GoStage", MemoryType.User, 0f),
