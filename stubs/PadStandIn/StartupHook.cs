@@ -59,6 +59,7 @@ public static unsafe class StartupHook
     static IntPtr name;
     static delegate* unmanaged<IntPtr, int, byte, int> setVirtualButton;
     static delegate* unmanaged<IntPtr, int, short, int> setVirtualAxis;
+    static delegate* unmanaged<void> joystickUpdate;
 
     /// <summary>Last low-frequency rumble value sent by the game (GamePad.SetVibration).</summary>
     public static ushort LowFrequencyRumble { get; private set; }
@@ -130,6 +131,18 @@ public static unsafe class StartupHook
     }
 
     /// <summary>
+    /// Hands pressed and released controls to the game now. A game's loop does this at each SDL event pump; a test
+    /// that runs frames with Game.RunOneFrame pumps no events, so it calls this before each frame.
+    /// </summary>
+    public static void Update()
+    {
+        if (joystick != IntPtr.Zero)
+        {
+            joystickUpdate();
+        }
+    }
+
+    /// <summary>
     /// Sets an axis (0/1 left stick, 2/3 right stick, 4/5 triggers) to a raw SDL value.
     /// </summary>
     public static void SetAxis(int axis, short value)
@@ -154,6 +167,7 @@ public static unsafe class StartupHook
         var getError = (delegate* unmanaged<IntPtr>)NativeLibrary.GetExport(sdl, "SDL_GetError");
         setVirtualButton = (delegate* unmanaged<IntPtr, int, byte, int>)NativeLibrary.GetExport(sdl, "SDL_JoystickSetVirtualButton");
         setVirtualAxis = (delegate* unmanaged<IntPtr, int, short, int>)NativeLibrary.GetExport(sdl, "SDL_JoystickSetVirtualAxis");
+        joystickUpdate = (delegate* unmanaged<void>)NativeLibrary.GetExport(sdl, "SDL_JoystickUpdate");
 
         if (initSubSystem(SDL_INIT_JOYSTICK | SDL_INIT_GAMECONTROLLER) != 0)
         {

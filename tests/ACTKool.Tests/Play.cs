@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using ACPlayer;
 using Microsoft.Xna.Framework;
@@ -9,10 +10,12 @@ namespace ACTKool.Tests
 {
     /// <summary>
     /// Plays a game in the test: game 002's own Game1 with the sample content, frame by frame, with the pad stand-in.
-    /// Games are not disposed: MonoGame's dispose quits SDL, which would take the virtual pad with it.
+    /// Games are not disposed: MonoGame's dispose quits SDL, which would take the virtual pad with it. They are kept
+    /// alive too: a collected game's finalizer takes its window away under the running game (X error BadDrawable).
     /// </summary>
     static class Play
     {
+        static readonly List<Game> Games = new List<Game>();
         static Play()
         {
             StartupHook.Initialize();
@@ -24,6 +27,7 @@ namespace ACTKool.Tests
         public static Game Start()
         {
             Game game = new Island_Adventure.Game1();
+            Games.Add(game);
             game.RunOneFrame();
             return game;
         }
@@ -37,11 +41,15 @@ namespace ACTKool.Tests
         }
 
         /// <summary>
-        /// Runs frames (1/60 s each).
+        /// Runs frames (1/60 s each), handing the pad's presses to the game first.
         /// </summary>
         public static void Frames(Game game, int count)
         {
-            for (int i = 0; i < count; i++) game.RunOneFrame();
+            for (int i = 0; i < count; i++)
+            {
+                StartupHook.Update();
+                game.RunOneFrame();
+            }
         }
 
         /// <summary>
