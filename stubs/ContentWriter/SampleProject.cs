@@ -33,6 +33,7 @@ namespace ContentWriter
             new BGMCue("TitleBGM", true),
             new BGMCue("StageBGM", true),
             new BGMCue("JingleBGM", false),
+            new BGMCue("ShopBGM", true),
         };
 
         /// <summary>
@@ -2003,6 +2004,8 @@ namespace ContentWriter
             public Rectangle AreaA;
             public string CanvasB;
             public Rectangle AreaB;
+            public string BGMToB = "";
+            public string BGMToA = "";
         }
 
         /// <summary>Writes one link side's location.</summary>
@@ -2016,14 +2019,14 @@ namespace ContentWriter
             x.Str(canvas);
         }
 
-        /// <summary>Writes one direction of a door: the before and after effects (fade to black).</summary>
-        private static void WriteDoorEffects(Xnb x)
+        /// <summary>Writes one direction of a door: the before and after effects (fade to black; a BGM change on arrival).</summary>
+        private static void WriteDoorEffects(Xnb x, string bgm)
         {
             x.Object(typeof(LinkBeforeCanvasEffectParamContentReader));
             WriteCanvasEffectBase(x, new Effect { SE = "OK" });
             x.Str("");
             x.EnumObject(ButtonType.None);
-            WriteCanvasEffect(x, new Effect());
+            WriteCanvasEffect(x, new Effect { BGM = bgm == "" ? BGMEffectType.None : BGMEffectType.Change | BGMEffectLinkType.Begin, BGMName = bgm });
         }
 
         /// <summary>Writes the canvas links (read inline): the count of one-way links, then the pairs.</summary>
@@ -2039,8 +2042,8 @@ namespace ContentWriter
             {
                 WriteLinkLocation(x, door.CanvasA, door.AreaA);
                 WriteLinkLocation(x, door.CanvasB, door.AreaB);
-                WriteDoorEffects(x);
-                WriteDoorEffects(x);
+                WriteDoorEffects(x, door.BGMToB);
+                WriteDoorEffects(x, door.BGMToA);
             }
         }
 
@@ -2297,7 +2300,7 @@ namespace ContentWriter
                     },
                     new Program
                     {
-                        Name = "Shoot", Action = "Shoot", Status = "Right", Freeway = true, MoveSpeed = 100f, JumpSpeed = 100f, Attack = 0,
+                        Name = "Shoot", Action = "Shoot", Status = "Right", Freeway = true, MoveSpeed = 100f, JumpSpeed = 100f, Attack = 0, SE = "Rumble",
                         Branches = new[] { dead, new ActionBranch { Time = 0.25f, Target = "Stand" } },
                     },
                     new Program
@@ -2428,6 +2431,7 @@ namespace ContentWriter
                 {
                     CanvasA = "Town", AreaA = new Rectangle(19 * Tile, 3 * Tile, 2 * Tile, 2 * Tile),
                     CanvasB = "ShopRoom", AreaB = new Rectangle(19 * Tile, 18 * Tile, 2 * Tile, 2 * Tile),
+                    BGMToB = "ShopBGM", BGMToA = "TitleBGM",
                 },
             };
             WritePlugIn(contentDir, "Top2D", Animes(), gadgets.ToArray(), "Hero", canvases, doors);
