@@ -63,7 +63,7 @@ namespace ACTKool.Tests
         }
 
         /// <summary>
-        /// Runs frames (1/60 s each).
+        /// Runs frames (1/60 s each), handing the pad's presses to the game first.
         /// </summary>
         public static void Frames(Game game, int count)
         {
