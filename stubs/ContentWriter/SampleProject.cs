@@ -1324,6 +1324,11 @@ namespace ContentWriter
             },
             new Item
             {
+                Name = "CoinBag", Anime = new AnimeInfo { Texture = "Icon", Character = true },
+                ParamTypes = new[] { StatusParamType.Coin }, Params = new[] { 80f },
+            },
+            new Item
+            {
                 Name = "SaveAction", InfoText = "SaveInfo", SE = "OK",
                 ChangeSwitch = "Save", ChangeMemory = "SaveFileIdx", MemoryValue = 1f,
             },
@@ -2491,6 +2496,7 @@ namespace ContentWriter
                     new Placed { Key = "Slime2", Object = "Slime", Location = new Vector2(2000f, 630f) },
                     new Placed { Key = "Coin1", Object = "Coin", Location = new Vector2(600f, 600f), Kind = 'I' },
                     new Placed { Key = "Coin2", Object = "Coin", Location = new Vector2(660f, 600f), Kind = 'I' },
+                    new Placed { Key = "CoinBag", Object = "CoinBag", Location = new Vector2(400f, 600f), Kind = 'I' },
                     new Placed
                     {
                         Key = "Lift", Object = "Lift", Location = new Vector2(1700f, 560f), Course = "LiftCourse", CoursePoint = "P0",

@@ -1,4 +1,6 @@
+using System.Collections.Generic;
 using System.Linq;
+using System.Reflection;
 using ACPlayer;
 using Microsoft.Xna.Framework;
 using Xunit;
@@ -9,10 +11,13 @@ namespace ACTKool.Tests
 {
     /// <summary>
     /// Plays a game in the test: game 002's own Game1 with the sample content, frame by frame, with the pad stand-in.
-    /// Games are not disposed: MonoGame's dispose quits SDL, which would take the virtual pad with it.
+    /// Games are not disposed: MonoGame's dispose quits SDL, which would take the virtual pad with it. They are kept,
+    /// too: a finalized game's window breaks the next game's drawing.
     /// </summary>
     static class Play
     {
+        static readonly List<Game> games = new List<Game>();
+
         static Play()
         {
             StartupHook.Initialize();
@@ -24,8 +29,29 @@ namespace ACTKool.Tests
         public static Game Start()
         {
             Game game = new Island_Adventure.Game1();
+            games.Add(game);
             game.RunOneFrame();
             return game;
+        }
+
+        /// <summary>
+        /// Starts another game's Game1 (e.g. EXTREME18.Game1) and runs its first frame.
+        /// </summary>
+        public static Game Start<T>() where T : Game, new()
+        {
+            Game game = new T();
+            games.Add(game);
+            game.RunOneFrame();
+            return game;
+        }
+
+        /// <summary>
+        /// True once the game has called Exit (MonoGame hands it to the platform at the end of the frame).
+        /// </summary>
+        public static bool Exiting(Game game)
+        {
+            object platform = typeof(Game).GetField("Platform", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(game);
+            return (int)platform.GetType().GetField("_isExiting", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(platform) > 0;
         }
 
         /// <summary>
@@ -41,7 +67,17 @@ namespace ACTKool.Tests
         /// </summary>
         public static void Frames(Game game, int count)
         {
-            for (int i = 0; i < count; i++) game.RunOneFrame();
+            for (int i = 0; i < count; i++) Frame(game);
+        }
+
+        /// <summary>
+        /// Runs one frame as Game.Run does: the platform's SDL events first (they bring the pad and its buttons).
+        /// </summary>
+        public static void Frame(Game game)
+        {
+            object platform = typeof(Game).GetField("Platform", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(game);
+            platform.GetType().GetMethod("SdlRunLoop", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(platform, null);
+            game.RunOneFrame();
         }
 
         /// <summary>
@@ -49,7 +85,7 @@ namespace ACTKool.Tests
         /// </summary>
         public static void UntilWiped(Game game)
         {
-            for (int i = 0; i < 600 && (i < 2 || Engine(game).Wiper.Wipe); i++) game.RunOneFrame();
+            for (int i = 0; i < 600 && (i < 2 || Engine(game).Wiper.Wipe); i++) Frame(game);
         }
 
         /// <summary>

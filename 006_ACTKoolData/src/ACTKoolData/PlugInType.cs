@@ -1,14 +1,14 @@
 namespace ACTKoolData
 {
     /// <summary>
-    /// プラグインの種類です。名前は PlugInData.TypeName と同じです。
+    /// プラグインの種類です。名前は PlugInData.TypeName と同じです。Action は Gravity(横から見たアクション)の別名です。
     /// </summary>
     public enum PlugInType
     {
-        Action,
         Curtain,
         Horizontal,
         Gravity,
+        Action = Gravity,
         Roll,
         Top2D,
         Hierarchy
