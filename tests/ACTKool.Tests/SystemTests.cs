@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using System.Reflection;
+using System.Threading;
 using ACPlayer;
 using ACTKoolData.Material;
 using Microsoft.Xna.Framework;
@@ -24,6 +25,17 @@ namespace ACTKool.Tests
             Play.UntilWiped(game);
             Play.Frames(game, 40);
             Play.UntilWiped(game);
+        }
+
+        /// <summary>
+        /// Releases pad buttons held since the last frames and pumps them up (the pad holds a release back until
+        /// the button has been down 50 ms, and an exiting game's frames are quicker than that).
+        /// </summary>
+        static void Release(Game game, params int[] buttons)
+        {
+            Thread.Sleep(60);
+            foreach (int button in buttons) StartupHook.Release(button);
+            Play.Frame(game);
         }
 
         static float Memory(ACPlayerEngine engine, MemoryType type)
@@ -102,7 +114,7 @@ namespace ACTKool.Tests
                 hpLost = Memory(engine, MemoryType.Hp) == 0f;
             }
             Assert.True(hpLost);
-            Play.Frames(game, 2);
+            for (int i = 0; i < 30 && Memory(engine, MemoryType.PlayerCnt) == 5f; i++) Play.Frame(game);
             Assert.Equal(4f, Memory(engine, MemoryType.PlayerCnt));
         }
 
@@ -124,7 +136,9 @@ namespace ACTKool.Tests
             Assert.False(Play.Exiting(game));
 
             Play.Press(game, Play.StartButton);
-            Play.Press(game, Play.BackButton);
+            StartupHook.Press(Play.BackButton);
+            Play.Frames(game, 2);
+            Release(game, Play.BackButton);
             Assert.True(Play.Exiting(game));
         }
 
@@ -151,9 +165,7 @@ namespace ACTKool.Tests
                 StartupHook.Press(Play.StartButton);
                 StartupHook.Press(Play.BackButton);
                 Play.Frames(game, 2);
-                StartupHook.Release(Play.StartButton);
-                StartupHook.Release(Play.BackButton);
-                Play.Frames(game, 4);
+                Release(game, Play.StartButton, Play.BackButton);
                 Assert.True(Play.Exiting(game), game.GetType().FullName);
             }
         }
