@@ -28,10 +28,7 @@ namespace ACTKool.Tests
         /// </summary>
         public static Game Start()
         {
-            Game game = new Island_Adventure.Game1();
-            games.Add(game);
-            game.RunOneFrame();
-            return game;
+            return Start<Island_Adventure.Game1>();
         }
 
         /// <summary>
