@@ -44,7 +44,7 @@ namespace ACTKool.Tests
         }
 
         [Fact]
-        public void TheNpcTalksOnAWhileTouchedTheWorldStopsAndAButtonClosesTheMessage()
+        public void TheNpcTalksOnAWhenTouchedTheWorldStopsAndAButtonClosesTheMessage()
         {
             Game game = Play.Start();
             ACPlayerEngine engine = Play.Engine(game);
