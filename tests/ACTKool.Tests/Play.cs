@@ -1,4 +1,6 @@
+using System.Diagnostics;
 using System.Linq;
+using System.Reflection;
 using ACPlayer;
 using Microsoft.Xna.Framework;
 using Xunit;
@@ -41,7 +43,26 @@ namespace ACTKool.Tests
         /// </summary>
         public static void Frames(Game game, int count)
         {
-            for (int i = 0; i < count; i++) game.RunOneFrame();
+            for (int i = 0; i < count; i++) Frame(game);
+        }
+
+        /// <summary>
+        /// Runs one frame as Game.Run does: the platform's SDL events first (they bring the pad and its buttons).
+        /// The frame is one update of 1/60 s however long the last one took (no catch-up updates, no waiting).
+        /// </summary>
+        public static void Frame(Game game)
+        {
+            object platform = typeof(Game).GetField("Platform", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(game);
+            platform.GetType().GetMethod("SdlRunLoop", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(platform, null);
+            game.InactiveSleepTime = System.TimeSpan.Zero;
+            GameField("_accumulatedElapsedTime").SetValue(game, game.TargetElapsedTime);
+            GameField("_previousTicks").SetValue(game, ((Stopwatch)GameField("_gameTimer").GetValue(game)).Elapsed.Ticks);
+            game.RunOneFrame();
+        }
+
+        static FieldInfo GameField(string name)
+        {
+            return typeof(Game).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance);
         }
 
         /// <summary>
@@ -49,7 +70,7 @@ namespace ACTKool.Tests
         /// </summary>
         public static void UntilWiped(Game game)
         {
-            for (int i = 0; i < 600 && (i < 2 || Engine(game).Wiper.Wipe); i++) game.RunOneFrame();
+            for (int i = 0; i < 600 && (i < 2 || Engine(game).Wiper.Wipe); i++) Frame(game);
         }
 
         /// <summary>
