@@ -322,7 +322,7 @@ namespace ACPlayer.Object
 						}
 
 						// アニメーションが移動方向に依存してないならチェックしない
-						if (freeMove || moveDir != MoveDir || putDir != FaceDir)
+						if (freeMove || moveDir != MoveDir || putDir != FaceDir || MoveVec == Vector2.Zero)
 						{
 							// 片方のキーをはなした場合のケアが必要
 							FaceDirType faceDir = MoveDirToFaceDir(moveDir);
