@@ -1809,7 +1809,6 @@ namespace ContentWriter
             new TileKind { Pos = new Point(2, 1), TriggerTouch = true, Change = new Point(2, 1), ChangeMemory = "GoStage", MemoryValue = 1f },
             new TileKind { Pos = new Point(3, 1), TriggerTouch = true, Change = new Point(3, 1), ChangeSwitch = "StageGoal" },
             new TileKind { Pos = new Point(0, 2), Wall = WallStyle.Top, TriggerTime = 6f, Change = new Point(1, 2), SE = "Rumble" },
-            new TileKind { Pos = new Point(3, 2), Wall = WallStyle.Top, AddHP = -100f, SE = "Damage", Change = new Point(3, 2) },
         };
 
         /// <summary>Writes the tile data dictionary (read inline) with one tile set named "Tiles".</summary>
@@ -2459,10 +2458,6 @@ namespace ContentWriter
             for (int c = 20; c <= 22; c++)
             {
                 tiles[new Point(c, 20)] = new Point(3, 0);
-            }
-            for (int c = 34; c <= 37; c++)
-            {
-                tiles[new Point(c, 22)] = new Point(3, 2);
             }
             for (int l = 0; l < 20; l++)
             {
