@@ -1022,6 +1022,7 @@ namespace ContentWriter
             ("MyHP", MemoryType.MyHP, 0f),
             ("Reduce", MemoryType.Reduce, 100f),
             ("BlinkTime", MemoryType.BlinkTime, 1.5f),
+            ("GadgetLife", MemoryType.MoveSpeed, 0f),
             ("TitleCursor", MemoryType.User, 0f),
             ("FileCursor", MemoryType.User, 0f),
             ("PauseCursor", MemoryType.User, 0f),

@@ -42,7 +42,6 @@ namespace ACTKoolData.Material
         MaxDamage = MaxShot,
         PlayerMaxDamage = MaxShot,
         Speed = 19,
-        MoveSpeed = Speed,
         PlayerSpeed = Speed,
         MoveMaxSpeed = 20,
         PlayerMaxSpeed = MoveMaxSpeed,
@@ -55,6 +54,7 @@ namespace ACTKoolData.Material
         MyHP = 27,
         Reduce = 28,
         BlinkTime = 29,
+        MoveSpeed = 30,
         RopesValue = 37
     }
 }

@@ -204,7 +204,7 @@ namespace ACPlayer.Object
 		{
 			ProjectData projectData = acPlayerEngine.ProjectData;
 
-			speedMemoryItem = projectData.GetMemoryItem(MemoryType.MoveSpeed);
+			speedMemoryItem = projectData.GetMemoryItem(MemoryType.PlayerSpeed);
 			maxSpeedMemoryItem = projectData.GetMemoryItem(MemoryType.MoveMaxSpeed);
 			hitPointMemoryItem = projectData.GetMemoryItem(MemoryType.HitPoint);
 			maxHitPointMemoryItem = projectData.GetMemoryItem(MemoryType.HitMaxPoint);
