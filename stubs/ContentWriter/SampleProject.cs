@@ -2109,7 +2109,7 @@ namespace ContentWriter
                     }
                 },
                 { "NpcAnime", new[] { TwoWay("Body", "Npc", new Point(1, 1), new Point(0, 0), whole, feet, null, 0) } },
-                { "EnemyAnime", new[] { TwoWay("Walk", "Enemy", new Point(2, 1), new Point(0, 0), whole, feet, body, 0) } },
+                { "EnemyAnime", new[] { TwoWay("Walk", "Enemy", new Point(2, 1), new Point(0, 0), body, feet, whole, 0) } },
                 { "BulletAnime", new[] { TwoWay("Fly", "Bullet", new Point(1, 1), new Point(0, 0), whole, null, whole, 0) } },
                 { "PlatformAnime", new[] { TwoWay("Still", "Platform", new Point(1, 1), new Point(0, 0), whole, null, null, 0) } },
                 { "SwordAnime", new[] { TwoWay("Hold", "Sword", new Point(1, 1), new Point(0, 0), null, null, whole, 0) } },
