@@ -10,7 +10,7 @@ namespace ACTKoolData.PlugIn
         /// <summary>
         /// 描画色です。
         /// </summary>
-        public Color Color;
+        public Color Color = Color.White;
 
         private string courseName;
         /// <summary>
