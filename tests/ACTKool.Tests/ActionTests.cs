@@ -206,7 +206,7 @@ namespace ACTKool.Tests
         }
 
         [Fact]
-        public void EnemyWakesInCameraRangeAndDiesToBulletsForScoreAndAHeart()
+        public void EnemyWakesInCameraRangeHurtsByTouchAndDiesToBulletsForScoreAndAHeart()
         {
             this.Stage();
             AnimeGadgetLayoutObject slime = this.Gadget("Slime");
@@ -219,23 +219,14 @@ namespace ACTKool.Tests
             this.Hold(Play.ButtonB, 1);
             this.Run(15);
             Assert.Equal(10f, slime.GetStatusParam(StatusParamType.HitPoint));
-            this.Run(100);   // the slime blinks 1.5 s after a hit
+            this.Run(100);   // the slime blinks 1.5 s after a hit; meanwhile it walks into the hero
+            Assert.Equal(90f, this.Memory(MemoryType.Hp));
             this.Hold(Play.ButtonB, 1);
             this.Run(5);
             Assert.DoesNotContain(slime, this.Layer.AnimeGadgetObjectList);
             Assert.NotNull(this.Gadget("Explosion"));
             Assert.Equal(500f, this.Memory(MemoryType.Score));
             Assert.Equal(items + 1, this.Items());
-        }
-
-        [Fact]
-        public void TouchingAnEnemyHurtsTheHero()
-        {
-            this.Stage();
-            this.Hero.Location = new Vector2(1300f, 640f);
-
-            this.Run(45);
-            Assert.Equal(90f, this.Memory(MemoryType.Hp));
         }
 
         [Fact]
