@@ -286,6 +286,7 @@ namespace ACTKool.Tests
             hero.Location = new Vector2(640f, 200f);
 
             this.Hold(Play.DPadUp, 10);
+            Assert.True(this.Engine.Wiper.Wipe);
             this.Wiped();
             Assert.Equal("ShopRoom", this.Engine.CurrentPlugInCanvas.SrcData.Name);
             Assert.Same(hero, this.Hero);
