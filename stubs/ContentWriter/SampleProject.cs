@@ -1023,6 +1023,7 @@ namespace ContentWriter
             ("MyHP", MemoryType.MyHP, 0f),
             ("Reduce", MemoryType.Reduce, 100f),
             ("BlinkTime", MemoryType.BlinkTime, 1.5f),
+            ("GadgetLife", MemoryType.MoveSpeed, 0f),
             ("TitleCursor", MemoryType.User, 0f),
             ("FileCursor", MemoryType.User, 0f),
             ("PauseCursor", MemoryType.User, 0f),
@@ -1815,7 +1816,6 @@ namespace ContentWriter
             new TileKind { Pos = new Point(2, 1), TriggerTouch = true, Change = new Point(2, 1), ChangeMemory = "GoStage", MemoryValue = 1f },
             new TileKind { Pos = new Point(3, 1), TriggerTouch = true, Change = new Point(3, 1), ChangeSwitch = "StageGoal" },
             new TileKind { Pos = new Point(0, 2), Wall = WallStyle.Top, TriggerTime = 6f, Change = new Point(1, 2), SE = "Rumble" },
-            new TileKind { Pos = new Point(3, 2), Wall = WallStyle.Top, AddHP = -100f, SE = "Damage", Change = new Point(3, 2) },
         };
 
         /// <summary>Writes the tile data dictionary (read inline) with one tile set named "Tiles".</summary>
@@ -2117,7 +2117,7 @@ namespace ContentWriter
                     }
                 },
                 { "NpcAnime", new[] { TwoWay("Body", "Npc", new Point(1, 1), new Point(0, 0), whole, feet, null, 0) } },
-                { "EnemyAnime", new[] { TwoWay("Walk", "Enemy", new Point(2, 1), new Point(0, 0), whole, feet, body, 0) } },
+                { "EnemyAnime", new[] { TwoWay("Walk", "Enemy", new Point(2, 1), new Point(0, 0), body, feet, whole, 0) } },
                 { "BulletAnime", new[] { TwoWay("Fly", "Bullet", new Point(1, 1), new Point(0, 0), whole, null, whole, 0) } },
                 { "PlatformAnime", new[] { TwoWay("Still", "Platform", new Point(1, 1), new Point(0, 0), whole, null, null, 0) } },
                 { "SwordAnime", new[] { TwoWay("Hold", "Sword", new Point(1, 1), new Point(0, 0), null, null, whole, 0) } },
@@ -2468,10 +2468,6 @@ namespace ContentWriter
             for (int c = 20; c <= 22; c++)
             {
                 tiles[new Point(c, 20)] = new Point(3, 0);
-            }
-            for (int c = 34; c <= 37; c++)
-            {
-                tiles[new Point(c, 22)] = new Point(3, 2);
             }
             for (int l = 0; l < 20; l++)
             {

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Diagnostics;
 using System.Linq;
 using System.Reflection;
 using ACPlayer;
@@ -69,12 +70,21 @@ namespace ACTKool.Tests
 
         /// <summary>
         /// Runs one frame as Game.Run does: the platform's SDL events first (they bring the pad and its buttons).
+        /// The frame is one update of 1/60 s however long the last one took (no catch-up updates, no waiting).
         /// </summary>
         public static void Frame(Game game)
         {
             object platform = typeof(Game).GetField("Platform", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(game);
             platform.GetType().GetMethod("SdlRunLoop", BindingFlags.NonPublic | BindingFlags.Instance).Invoke(platform, null);
+            game.InactiveSleepTime = System.TimeSpan.Zero;
+            GameField("_accumulatedElapsedTime").SetValue(game, game.TargetElapsedTime);
+            GameField("_previousTicks").SetValue(game, ((Stopwatch)GameField("_gameTimer").GetValue(game)).Elapsed.Ticks);
             game.RunOneFrame();
+        }
+
+        static FieldInfo GameField(string name)
+        {
+            return typeof(Game).GetField(name, BindingFlags.NonPublic | BindingFlags.Instance);
         }
 
         /// <summary>

@@ -204,7 +204,7 @@ namespace ACPlayer.Object
 		{
 			ProjectData projectData = acPlayerEngine.ProjectData;
 
-			speedMemoryItem = projectData.GetMemoryItem(MemoryType.MoveSpeed);
+			speedMemoryItem = projectData.GetMemoryItem(MemoryType.PlayerSpeed);
 			maxSpeedMemoryItem = projectData.GetMemoryItem(MemoryType.MoveMaxSpeed);
 			hitPointMemoryItem = projectData.GetMemoryItem(MemoryType.HitPoint);
 			maxHitPointMemoryItem = projectData.GetMemoryItem(MemoryType.HitMaxPoint);
@@ -322,7 +322,7 @@ namespace ACPlayer.Object
 						}
 
 						// アニメーションが移動方向に依存してないならチェックしない
-						if (freeMove || moveDir != MoveDir || putDir != FaceDir)
+						if (freeMove || moveDir != MoveDir || putDir != FaceDir || MoveVec == Vector2.Zero)
 						{
 							// 片方のキーをはなした場合のケアが必要
 							FaceDirType faceDir = MoveDirToFaceDir(moveDir);
@@ -378,7 +378,7 @@ namespace ACPlayer.Object
 				}
 			}
 
-			bool horizontal = acPlayerEngine.CurrentPlugInData.PlugInType == PlugInType.Horizontal;
+			bool horizontal = acPlayerEngine.CurrentPlugInData.PlugInType == PlugInType.Horizontal || acPlayerEngine.CurrentPlugInData.PlugInType == PlugInType.Gravity;
 
 			// マップの範囲内の座標に補正
 			CanvasData canvasData = acPlayerEngine.CurrentPlugInCanvas.SrcData;
