@@ -95,8 +95,7 @@ namespace ACTKool.Tests
             Hold(game, Play.ButtonB, () => StartupHook.HighFrequencyRumble != 0);
             Assert.Equal(39321, StartupHook.LowFrequencyRumble);
             Assert.Equal(65535, StartupHook.HighFrequencyRumble);
-            Until(game, () => StartupHook.HighFrequencyRumble == 0);
-            Assert.Equal(0, StartupHook.LowFrequencyRumble);
+            Until(game, () => StartupHook.HighFrequencyRumble == 0 && StartupHook.LowFrequencyRumble == 0);
         }
 
         [Fact]
