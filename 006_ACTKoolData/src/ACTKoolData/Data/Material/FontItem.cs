@@ -135,6 +135,48 @@ namespace ACTKoolData.Material
         }
 
         /// <summary>
+        /// line[lineIdx] から折り返し幅に収まるだけの文字を1行として計り、DrawLineData を追加します。
+        /// 最低1文字は入れ、改行を飛ばします。
+        /// </summary>
+        /// <param name="line">文字配列です。</param>
+        /// <param name="columnSpace">文字間の空白ピクセル数です。</param>
+        /// <param name="rangeWidth">折り返し幅です。</param>
+        /// <param name="drawLineDataList">DrawLineDataリストです。</param>
+        /// <param name="lineIdx">lineの現在のインデックスです。</param>
+        /// <param name="lineHeight">行の高さです。</param>
+        /// <param name="letterWidth">文字の横幅です。描画できない文字は負の値です。</param>
+        /// <returns>DrawLineDataのSizeです。</returns>
+        protected Vector2 MeasureLetters(char[] line, float columnSpace, int rangeWidth, List<DrawLineData> drawLineDataList,
+            ref int lineIdx, float lineHeight, Func<char, float> letterWidth)
+        {
+            int index = lineIdx;
+            float lineWidth = 0f;
+            bool hasLetter = false;
+            while (lineIdx < line.Length && line[lineIdx] != '\n' && line[lineIdx] != '\0')
+            {
+                float width = letterWidth(line[lineIdx]);
+                if (width >= 0f)
+                {
+                    float nextWidth = hasLetter ? lineWidth + columnSpace + width : width;
+                    if (hasLetter && nextWidth > rangeWidth) break;
+                    lineWidth = nextWidth;
+                    hasLetter = true;
+                }
+                lineIdx++;
+            }
+
+            DrawLineData drawLineData = new DrawLineData();
+            drawLineData.Line = line;
+            drawLineData.Index = index;
+            drawLineData.Count = lineIdx - index;
+            drawLineData.Size = new Vector2(lineWidth, lineHeight);
+            drawLineDataList.Add(drawLineData);
+
+            if (lineIdx < line.Length && line[lineIdx] == '\n') lineIdx++;
+            return drawLineData.Size;
+        }
+
+        /// <summary>
         /// 文字列を行に分けて、範囲内に配置して描画します。
         /// </summary>
         /// <param name="sb">描画に使用するSpriteBatchです。</param>

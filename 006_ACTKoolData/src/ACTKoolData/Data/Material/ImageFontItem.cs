@@ -142,33 +142,8 @@ namespace ACTKoolData.Material
         protected override Vector2 MeasureLine(char[] line, int columnSpace,
             int rangeWidth, List<DrawLineData> drawLineDataList, ref int lineIdx)
         {
-            int index = lineIdx;
-            float lineWidth = 0f;
-            bool hasLetter = false;
-            while (lineIdx < line.Length && line[lineIdx] != '\n' && line[lineIdx] != '\0')
-            {
-                int letterWidth;
-                if (this.TryGetLetterWidth(line[lineIdx], out letterWidth))
-                {
-                    float nextWidth = hasLetter ? lineWidth + columnSpace + letterWidth : letterWidth;
-                    //最低1文字は入れる
-                    if (hasLetter && nextWidth > rangeWidth) break;
-                    lineWidth = nextWidth;
-                    hasLetter = true;
-                }
-                lineIdx++;
-            }
-
-            DrawLineData drawLineData = new DrawLineData();
-            drawLineData.Line = line;
-            drawLineData.Index = index;
-            drawLineData.Count = lineIdx - index;
-            drawLineData.Size = new Vector2(lineWidth, this.fontHeight);
-            drawLineDataList.Add(drawLineData);
-
-            //改行を飛ばす
-            if (lineIdx < line.Length && line[lineIdx] == '\n') lineIdx++;
-            return drawLineData.Size;
+            return this.MeasureLetters(line, columnSpace, rangeWidth, drawLineDataList, ref lineIdx, this.fontHeight,
+                letter => this.TryGetLetterWidth(letter, out int letterWidth) ? letterWidth : -1f);
         }
 
         /// <summary>

@@ -66,35 +66,9 @@ namespace ACTKoolData.Material
 		protected override Vector2 MeasureLine(char[] line, int columnSpace,
 			int rangeWidth, List<DrawLineData> drawLineDataList, ref int lineIdx)
 		{
-			int index = lineIdx;
-			float lineWidth = 0f;
-			bool hasLetter = false;
-			while (lineIdx < line.Length && line[lineIdx] != '\n' && line[lineIdx] != '\0')
-			{
-				char letter = line[lineIdx];
-				//フォントに無い文字は飛ばす
-				if (_SpriteFont.Characters.Contains(letter))
-				{
-					float letterWidth = _SpriteFont.MeasureString(letter.ToString()).X;
-					float nextWidth = hasLetter ? lineWidth + _SpriteFont.Spacing + columnSpace + letterWidth : letterWidth;
-					//最低1文字は入れる
-					if (hasLetter && nextWidth > rangeWidth) break;
-					lineWidth = nextWidth;
-					hasLetter = true;
-				}
-				lineIdx++;
-			}
-
-			DrawLineData drawLineData = new DrawLineData();
-			drawLineData.Line = line;
-			drawLineData.Index = index;
-			drawLineData.Count = lineIdx - index;
-			drawLineData.Size = new Vector2(lineWidth, _SpriteFont.LineSpacing);
-			drawLineDataList.Add(drawLineData);
-
-			//改行を飛ばす
-			if (lineIdx < line.Length && line[lineIdx] == '\n') lineIdx++;
-			return drawLineData.Size;
+			//フォントに無い文字は飛ばす
+			return this.MeasureLetters(line, _SpriteFont.Spacing + columnSpace, rangeWidth, drawLineDataList, ref lineIdx, _SpriteFont.LineSpacing,
+				letter => _SpriteFont.Characters.Contains(letter) ? _SpriteFont.MeasureString(letter.ToString()).X : -1f);
 		}
 	}
 }
