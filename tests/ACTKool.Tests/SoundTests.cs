@@ -6,6 +6,7 @@ using System.Runtime.InteropServices;
 using ACPlayer;
 using ACTKoolData.Material;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Input;
 using Xunit;
 
 namespace ACTKool.Tests
@@ -90,6 +91,8 @@ namespace ACTKool.Tests
             Game game = ToStage();
             ACPlayerEngine engine = Play.Engine(game);
             Assert.True(engine.ProjectData.UseVibration);
+            // A game of an earlier test may have left the shared pad rumbling.
+            GamePad.SetVibration(PlayerIndex.One, 0, 0);
             Assert.Equal(0, StartupHook.HighFrequencyRumble);
 
             Hold(game, Play.ButtonB, () => StartupHook.HighFrequencyRumble != 0);
