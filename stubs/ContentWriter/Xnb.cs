@@ -154,13 +154,7 @@ namespace ContentWriter
         /// <summary>Writes a 7-bit encoded integer.</summary>
         public void Write7BitInt(int value)
         {
-            uint v = (uint)value;
-            while (v >= 0x80)
-            {
-                this.writer.Write((byte)(v | 0x80));
-                v >>= 7;
-            }
-            this.writer.Write((byte)v);
+            this.writer.Write7BitEncodedInt(value);
         }
 
         /// <summary>Writes a Boolean.</summary>
@@ -325,13 +319,13 @@ namespace ContentWriter
             headerWriter.Write((byte)5);
             headerWriter.Write((byte)0);
             headerWriter.Write(0);
-            WriteCount(headerWriter, this.readerNames.Count);
+            headerWriter.Write7BitEncodedInt(this.readerNames.Count);
             foreach (string name in this.readerNames)
             {
                 headerWriter.Write(name);
                 headerWriter.Write(0);
             }
-            WriteCount(headerWriter, 0);
+            headerWriter.Write7BitEncodedInt(0);
             headerWriter.Flush();
             byte[] headerBytes = header.ToArray();
             byte[] bodyBytes = this.body.ToArray();
@@ -343,18 +337,6 @@ namespace ContentWriter
                 file.Write(headerBytes, 0, headerBytes.Length);
                 file.Write(bodyBytes, 0, bodyBytes.Length);
             }
-        }
-
-        /// <summary>Writes a 7-bit encoded count.</summary>
-        private static void WriteCount(BinaryWriter w, int value)
-        {
-            uint v = (uint)value;
-            while (v >= 0x80)
-            {
-                w.Write((byte)(v | 0x80));
-                v >>= 7;
-            }
-            w.Write((byte)v);
         }
 
         /// <summary>
