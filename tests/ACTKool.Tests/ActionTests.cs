@@ -188,21 +188,26 @@ namespace ACTKool.Tests
         }
 
         [Fact]
-        public void LiftMovesThroughItsCourseAndCarriesTheHeroUp()
+        public void LiftMovesThroughItsCourseAndCarriesTheHeroUpSidewaysAndDown()
         {
             this.Stage();
             AnimeGadgetLayoutObject lift = this.Gadget("Lift");
 
             this.RunWhile(() => lift.Location.Y == 560f);
             Assert.Equal(2000f, lift.Location.X, 0);
-            this.Hero.Location = lift.Location + new Vector2(0f, -20f);
+            this.Hero.Location = lift.Location + new Vector2(0f, -60f);
             this.Run(60);
             Assert.Equal(480f, lift.Location.Y, 0);
-            Assert.InRange(this.Hero.Location.Y, lift.Location.Y - 24f, lift.Location.Y - 16f);
+            Assert.Equal(lift.Location.Y - 16f, this.Hero.Location.Y, 0);
             this.RunWhile(() => lift.Location.X == 2000f);
             Assert.Equal(400f, lift.Location.Y, 0);
             this.RunWhile(() => lift.Location.Y == 400f);
             Assert.Equal(1700f, lift.Location.X, 0);
+            Assert.Equal(1700f, this.Hero.Location.X, 0);
+            Assert.Equal(384f, this.Hero.Location.Y, 0);
+            this.RunWhile(() => lift.Location.X == 1700f);
+            Assert.Equal(560f, lift.Location.Y, 0);
+            Assert.Equal(lift.Location.Y - 16f, this.Hero.Location.Y, 0);
         }
 
         [Fact]

@@ -443,7 +443,7 @@ namespace ACPlayer.Object
 				checkVec1.X = x + vec.X;
 				checkVec1.Y = y + vec.Y;
 				Vector2 r;
-				if (this.CheckCollision(checkVec1, checkVec2, out r, rideCheck, includeBorder)) recover += r;
+				if (this.CheckCollision(checkVec1, checkVec2, out r, false, includeBorder)) recover += r;
 			}
 			return RecoverToWallStyle(recover);
 		}

@@ -378,7 +378,7 @@ namespace ACPlayer.Object
 				}
 			}
 
-			bool horizontal = acPlayerEngine.CurrentPlugInData.PlugInType == PlugInType.Horizontal || acPlayerEngine.CurrentPlugInData.PlugInType == PlugInType.Gravity;
+			bool horizontal = acPlayerEngine.CurrentPlugInData.PlugInType == PlugInType.Horizontal;
 
 			// マップの範囲内の座標に補正
 			CanvasData canvasData = acPlayerEngine.CurrentPlugInCanvas.SrcData;
