@@ -211,7 +211,7 @@ namespace ACTKool.Tests
         }
 
         [Fact]
-        public void EnemyWakesInCameraRangeHurtsByTouchAndDiesToBulletsForScoreAndAHeart()
+        public void EnemyWakesInCameraRangeHurtsByTouchAndDiesToBulletsForScoreAndAHeartThatHeals()
         {
             this.Stage();
             AnimeGadgetLayoutObject slime = this.Gadget("Slime");
@@ -232,6 +232,10 @@ namespace ACTKool.Tests
             Assert.NotNull(this.Gadget("Explosion"));
             Assert.Equal(500f, this.Memory(MemoryType.Score));
             Assert.Equal(items + 1, this.Items());
+
+            this.Hold(Play.DPadRight, 30);
+            Assert.Equal(items, this.Items());
+            Assert.Equal(100f, this.Memory(MemoryType.Hp));
         }
 
         [Fact]

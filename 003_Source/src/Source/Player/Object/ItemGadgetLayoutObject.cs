@@ -180,7 +180,7 @@ namespace ACPlayer.Object
             DrawParam d = ProjectData.ObjectDrawParam;
             if (drawParam != null)
                 drawParam.CopyTo(d);
-            d.Offset += Location;
+            d.Offset += Location + DrawBaseOffset;
             itemData.Draw(sb, StatusData, FrameIndex, FrameTime, d, CalcLayerDepth(drawParam.Offset, sb.GraphicsDevice.Viewport.Height));
         }
     }
