@@ -208,6 +208,15 @@ namespace ACTKool.Tests
             this.RunWhile(() => lift.Location.X == 1700f);
             Assert.Equal(560f, lift.Location.Y, 0);
             Assert.Equal(lift.Location.Y - 16f, this.Hero.Location.Y, 0);
+
+            // Made a course that turns back once: out to its third point and back, it rests at its first point.
+            CourseGadgetLayoutData course = lift.SrcData.CourseGadgetLayoutData;
+            course.Loop = false;
+            course.TurnLoop = true;
+            course.LoopCount = 0;
+            typeof(GadgetLayoutObject<AnimeGadgetLayoutData>).GetField("courseLoopCnt", BindingFlags.NonPublic | BindingFlags.Instance).SetValue(lift, 0);
+            this.Run(900);
+            Assert.Equal(new Vector2(1700f, 560f), lift.Location);
         }
 
         [Fact]
@@ -292,7 +301,10 @@ namespace ACTKool.Tests
         {
             this.GoTo("Top2D", "Town", "Enter");
             PlayerAnimeGadgetLayoutObject hero = this.Hero;
-            hero.Location = new Vector2(640f, 200f);
+            this.Layer.SrcData.CanvasLinkDatas[0].LinkBeforeCanvasEffectParam.CheckButton = ButtonType.Up;   // taken while Up is held
+            hero.Location = new Vector2(640f, 160f);
+            this.Run(10);
+            Assert.False(this.Engine.Wiper.Wipe);
 
             this.Hold(Play.DPadUp, 10);
             Assert.True(this.Engine.Wiper.Wipe);

@@ -44,6 +44,7 @@ namespace ACTKool.Tests
 
             projectData.SetMemoryValue(MemoryType.Coin, 12);
             projectData.SetSwitch(SwitchType.Save, true);
+            projectData.SetSwitch(SwitchType.Load, true);
 
             Assert.Same(coin, projectData.GetMemoryItem(MemoryType.Coin));
             Assert.Equal(12, projectData.GetMemoryValue(MemoryType.PlayerCoin));

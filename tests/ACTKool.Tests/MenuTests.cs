@@ -6,6 +6,7 @@ using ACPlayer.Object;
 using ACTKoolData;
 using ACTKoolData.Material;
 using ACTKoolData.Menu;
+using ACTKoolData.PlugIn;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Xunit;
@@ -79,6 +80,25 @@ namespace ACTKool.Tests
             Assert.Equal(new Color(60, 140, 60), pixels[630 * 1280 + 910]);
             // Image part at (1160, 596): the yellow icon.
             Assert.Equal(new Color(240, 200, 60), pixels[612 * 1280 + 1176]);
+        }
+
+        [Fact]
+        public void OuterWallpaperCoversTheScreenAndAWhiteWipeFadesOverIt()
+        {
+            Game game = Title();
+            ACPlayerEngine engine = Play.Engine(game);
+            engine.CurrentPlugInCanvas.SrcData.WallpaperArrangeType = WallpaperArrangeType.outer;
+
+            // The 64x64 checker grows to the screen's width (20 times), so it reaches the screen's sides too.
+            Color[] checker = { new Color(20, 30, 70), new Color(28, 40, 90) };
+            Color[] pixels = Snapshot(game);
+            Assert.Contains(pixels[20 * 1280 + 20], checker);
+            Assert.Contains(pixels[700 * 1280 + 1260], checker);
+
+            // Half-way through a white fade-in: half white over the wallpaper.
+            engine.Wiper.BeginWipe(WipeType.FadeIn, WipeEffectType.White);
+            engine.Wiper.Update(TimeSpan.FromSeconds(0.5));
+            Assert.InRange(Snapshot(game)[20 * 1280 + 20].R, 130, 150);
         }
 
         [Fact]

@@ -1,4 +1,7 @@
+using System;
+using System.IO;
 using System.Linq;
+using System.Text;
 using ACTKoolData;
 using ACTKoolData.Material;
 using ACTKoolData.Menu;
@@ -76,6 +79,14 @@ namespace ACTKool.Tests
             Assert.Same(cursor, hud.CursorLayoutDataDic["PauseCursor"]);
             Assert.Same(layout.ItemLayoutDataDic["PausePotion"], cursor.GroupLayoutDatas[1]);
             Assert.Same(menuData.GetItemData("Potion"), layout.ItemLayoutDataDic["PausePotion"].ItemData);
+
+            // The same project with the HUD's grid two columns wide: the cell past its one stored layout is empty.
+            byte[] bytes = File.ReadAllBytes(Path.Combine("Content", "ProjectData.xnb"));
+            bytes[Encoding.Latin1.GetString(bytes).IndexOf("\u0007HudMenu\u0001\0\0\0\u0001", StringComparison.Ordinal) + 8] = 2;
+            File.WriteAllBytes(Path.Combine("Content", "WideHudProjectData.xnb"), bytes);
+            MenuCanvasData wide = new ProjectContentManager(game.Services, "Content").Load<ProjectData>("WideHudProjectData").MenuData.GetMenuCanvasData("HudMenu");
+            Assert.NotEmpty(wide.CanvasLayoutDatas[0, 0].PartsLayoutDataDic);
+            Assert.Empty(wide.CanvasLayoutDatas[0, 1].PartsLayoutDataDic);
         }
 
         [Fact]

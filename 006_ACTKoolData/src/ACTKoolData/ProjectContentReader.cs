@@ -391,6 +391,15 @@ namespace ACTKoolData.Reader
             {
                 for (Int32 x = 0; x < canvasData.CanvasColumnCount; x++)
                 {
+                    if (canvasData.CanvasLayoutDatas[y, x] == null)
+                    {
+                        // 保存された数より後ろのマスは空のレイアウトにします。
+                        CanvasLayoutData emptyLayoutData = new CanvasLayoutData();
+                        emptyLayoutData.PartsLayoutDataDic = new Dictionary<String, PartsLayoutData>();
+                        emptyLayoutData.ItemLayoutDataDic = new Dictionary<String, ItemLayoutData>();
+                        emptyLayoutData.CursorLayoutDatas = new CursorLayoutData[0];
+                        canvasData.CanvasLayoutDatas[y, x] = emptyLayoutData;
+                    }
                     canvasData.CanvasLayoutDatas[y, x].Initialize(canvasData);
                 }
             }

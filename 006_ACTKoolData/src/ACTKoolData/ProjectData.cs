@@ -184,10 +184,11 @@ namespace ACTKoolData
         /// システムスイッチを設定します。
         /// </summary>
         /// <param name="switchType">スイッチの種類です。</param>
-        /// <param name="on">オンの時は true です。</param>
+        /// <param name="on">オンの時は true です。プロジェクトに無いスイッチは何もしません。</param>
         public void SetSwitch(SwitchType switchType, bool on)
         {
-            this.materialData.SystemSwitchItems[(int)switchType].On = on;
+            SwitchItem switchItem = this.materialData.SystemSwitchItems[(int)switchType];
+            if (switchItem != null) switchItem.On = on;
         }
 
         /// <summary>

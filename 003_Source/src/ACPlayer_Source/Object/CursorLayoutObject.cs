@@ -375,7 +375,7 @@ namespace ACPlayer.Object
                         {
                             if (SrcData.ForShop)
                             {
-                                if (playerAnimeGadgetLayoutObject.AddItem(acPlayerEngine, itemData))
+                                if (null != playerAnimeGadgetLayoutObject && playerAnimeGadgetLayoutObject.AddItem(acPlayerEngine, itemData))
                                     return CursorResult.None;
                             }
                             else if (null == playerAnimeGadgetLayoutObject)
@@ -647,9 +647,11 @@ namespace ACPlayer.Object
                     {
                         // 移動の最中にまた切り替えられた場合はその場が起点になるために計算しない
                         Vector2 movingBaseLocation = GetStartLocation(acPlayerEngine);
+                        // 時間が 0 以下の時は restTime と同じく 1 秒とする
+                        float time = 0f < currentChangeCursorData.Time ? currentChangeCursorData.Time : 1f;
                         baseLocation = new Vector2(
-                            targetMovingLocation.X - (targetMovingLocation.X - movingBaseLocation.X) * (float)restTime.TotalSeconds / currentChangeCursorData.Time,
-                            targetMovingLocation.Y - (targetMovingLocation.Y - movingBaseLocation.Y) * (float)restTime.TotalSeconds / currentChangeCursorData.Time);
+                            targetMovingLocation.X - (targetMovingLocation.X - movingBaseLocation.X) * (float)restTime.TotalSeconds / time,
+                            targetMovingLocation.Y - (targetMovingLocation.Y - movingBaseLocation.Y) * (float)restTime.TotalSeconds / time);
                     }
                     else
                     {

@@ -122,7 +122,7 @@ namespace ACTKoolData
             }
             if (0 < wipeColor.A)
             {
-                sb.Begin();
+                sb.Begin(SpriteSortMode.Deferred, BlendState.NonPremultiplied);
                 this.wipeRect.Width = sb.GraphicsDevice.Viewport.Width;
                 this.wipeRect.Height = sb.GraphicsDevice.Viewport.Height;
                 sb.Draw(this.wipeTexture, this.wipeRect, wipeColor);

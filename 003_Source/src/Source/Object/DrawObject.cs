@@ -327,7 +327,7 @@ namespace ACPlayer.Object
 						if (!infinityLoop) {
 							this.courseLoopCnt--;
 							if (0 > this.courseLoopCnt) {
-								var offset = this.CourseGadgetData.Location + this.CourseGadgetData.CoursePointDatas[this.CourseGadgetData.CoursePointDatas.Length - 1].Offset;
+								var offset = this.CourseGadgetData.Location + coursePointData.Offset;
 								this.CourseGadgetData = null;
 								this.Location = offset;
 								return;

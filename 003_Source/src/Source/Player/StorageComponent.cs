@@ -234,6 +234,9 @@ namespace ACPlayer
                 }
                 catch
                 {
+                    //ストレージ・コンテナが開けない
+                    status = Status.BeginStorageDeviceSelect;
+                    return false;
                 }
                 return true;
             }

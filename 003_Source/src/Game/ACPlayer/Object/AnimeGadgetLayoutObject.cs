@@ -1850,7 +1850,7 @@ namespace ACPlayer.Object
                     SwitchItem checkSwitchItem = canvasLinkData.LinkBeforeCanvasEffectParam.CheckSwitchItem;
                     if (checkSwitchItem != null && !checkSwitchItem.On) continue;
                     ButtonType checkButton = canvasLinkData.LinkBeforeCanvasEffectParam.CheckButton;
-                    if (checkButton != ButtonType.None && acPlayerEngine.IsController(SrcData.AnimeGadgetData.MoveParam.ControllerType, checkButton, ButtonStatusType.KeyHoldOn)) continue;
+                    if (checkButton != ButtonType.None && !acPlayerEngine.IsController(SrcData.AnimeGadgetData.MoveParam.ControllerType, checkButton, ButtonStatusType.KeyHoldOn)) continue;
 
                     if (this.UsedCanvasLinkDataEnd == canvasLinkData)
                     {
@@ -2146,13 +2146,13 @@ namespace ACPlayer.Object
                 // 横幅に何かが存在するか
                 int checkLeft = checkRect.Left;
                 int checkRight = checkRect.Right;
-                int tileX = checkLeft + checkLeft % tileWidth;
+                int tileX = checkLeft - checkLeft % tileWidth;
                 while (tileX <= checkRight - checkRight % tileWidth)
                 {
                     this.checkTileList[tileCount++] = new Point(tileX, tileTop);
                     tileX += tileWidth;
                 }
-                tileX = checkLeft + checkLeft % tileWidth;
+                tileX = checkLeft - checkLeft % tileWidth;
                 while (tileX <= checkRight - checkRight % tileWidth)
                 {
                     this.checkTileList[tileCount++] = new Point(tileX, tileBottom);
@@ -2173,13 +2173,13 @@ namespace ACPlayer.Object
                 // 縦幅に何かが存在するか
                 int checkTop = checkRect.Top;
                 int checkBottom = checkRect.Bottom;
-                int tileY = checkTop + checkTop % tileHeight;
+                int tileY = checkTop - checkTop % tileHeight;
                 while (tileY <= checkBottom - checkBottom % tileHeight)
                 {
                     this.checkTileList[tileCount++] = new Point(tileLeft, tileY);
                     tileY += tileHeight;
                 }
-                tileY = checkTop + checkTop % tileHeight;
+                tileY = checkTop - checkTop % tileHeight;
                 while (tileY <= checkBottom - checkBottom % tileHeight)
                 {
                     this.checkTileList[tileCount++] = new Point(tileRight, tileY);

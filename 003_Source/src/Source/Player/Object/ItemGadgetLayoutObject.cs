@@ -181,7 +181,7 @@ namespace ACPlayer.Object
             if (drawParam != null)
                 drawParam.CopyTo(d);
             d.Offset += Location + DrawBaseOffset;
-            itemData.Draw(sb, StatusData, FrameIndex, FrameTime, d, CalcLayerDepth(drawParam.Offset, sb.GraphicsDevice.Viewport.Height));
+            itemData.Draw(sb, StatusData, FrameIndex, FrameTime, d, CalcLayerDepth(drawParam == null ? Vector2.Zero : drawParam.Offset, sb.GraphicsDevice.Viewport.Height));
         }
     }
 }

@@ -57,7 +57,7 @@ namespace ACPlayer.Object
             d.Offset += Location;
             Util.MultiplyColor(ref d.Color, ref SrcData.Color);
             //描画
-            SrcData.FontItem.Draw(sb, SrcData.TextItem, SrcData.Size, d, this.CalcLayerDepth(drawParam.Offset, sb.GraphicsDevice.Viewport.Height));
+            SrcData.FontItem.Draw(sb, SrcData.TextItem, SrcData.Size, d, this.CalcLayerDepth(drawParam == null ? Vector2.Zero : drawParam.Offset, sb.GraphicsDevice.Viewport.Height));
         }
     }
 }

@@ -315,7 +315,7 @@ namespace ACPlayer.Object
                     {
                         float mainRate = (float)viewportWidth / textureWidth;
                         float subRate = (float)viewportHeight / textureHeight;
-                        if (mainRate < subRate)
+                        if (mainRate > subRate)
                         {
                             drawRect.Width = (int)(textureWidth * mainRate);
                             drawRect.Height = (int)(textureHeight * mainRate);
@@ -378,6 +378,7 @@ namespace ACPlayer.Object
             if (IsShowMessage)
             {
                 sb.Begin();
+                drawParam.Offset = Vector2.Zero;
                 DrawMessage(sb, drawParam);
                 sb.End();
             }

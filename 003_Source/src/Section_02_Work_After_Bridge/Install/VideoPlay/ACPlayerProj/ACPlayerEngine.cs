@@ -602,6 +602,7 @@ namespace ACPlayer
 		{
 			paused = true;
 			pausedForGuide = !UserInitiated;
+			GamePad.SetVibration(PlayerIndex.One, 0, 0);
 		}
 		private void EndPause()
 		{
@@ -937,7 +938,7 @@ namespace ACPlayer
 			{
 				try
 				{
-					if (playBgmCue != null && playBgmCue.Name == bgmItem.CueName) return;
+					if (IsPlayBGM && playBgmCue.Name == bgmItem.CueName) return;
 					StopBGM();
 					if (bgmItem != null) playBgmCue = bgmSoundBank.GetCue(bgmItem.CueName);
 					if (playBgmCue != null) playBgmCue.Play();
@@ -1187,9 +1188,15 @@ namespace ACPlayer
 		private void LoadFile(int fileIdx)
 		{
 			FileStream fs = this.StorageComponent.OpenFileStream(fileNames[fileIdx]);
-			LoadFile(fs);
-			fs.Close();
-			ProjectData.SetSwitch(SwitchType.Load, false);
+			try
+			{
+				LoadFile(fs);
+			}
+			finally
+			{
+				fs.Close();
+				ProjectData.SetSwitch(SwitchType.Load, false);
+			}
 		}
 		private void DeleteFile(int fileIdx)
 		{
