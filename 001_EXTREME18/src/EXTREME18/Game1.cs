@@ -55,11 +55,11 @@ namespace EXTREME18
         /// <param name="gameTime">Contains timing information for frame rate independent game logic.</param>
         protected override void Update(GameTime gameTime)
         {
-            if (DalbeZo.PRIVARIOGame1Helpers.TestForQuickExit_StartAndBack())
+            if (PRIVARIOGame1Helpers.TestForQuickExit_StartAndBack())
             {
                 this.Exit();
             }
-            DalbeZo.PRIVARIOGame1Helpers.TweakBeforeUpdate(acPlayerEngine, gameTime);
+            PRIVARIOGame1Helpers.TweakBeforeUpdate(acPlayerEngine, gameTime);
             base.Update(gameTime);
         }
 

@@ -4,7 +4,7 @@ using Microsoft.Xna.Framework.GamerServices;
 
 using ACPlayer;
 
-namespace DalbeZo
+namespace EXTREME18
 {
     public static class PRIVARIOGame1Helpers
     {
@@ -38,9 +38,7 @@ namespace DalbeZo
             var b2 = GamePad.GetState(PlayerIndex.Three).Buttons.Back == ButtonState.Pressed;
             var b3 = GamePad.GetState(PlayerIndex.Four).Buttons.Back == ButtonState.Pressed;
 
-            var f = b0 || b1 || b2 || b3;
-
-            return f;
+            return b0 || b1 || b2 || b3;
         }
 
 
@@ -59,9 +57,7 @@ namespace DalbeZo
             var b2 = (s2.IsButtonDown(Buttons.Back) && s2.IsButtonDown(Buttons.Start));
             var b3 = (s3.IsButtonDown(Buttons.Back) && s3.IsButtonDown(Buttons.Start));
 
-            var f = b0 || b1 || b2 || b3;
-
-            return f;
+            return b0 || b1 || b2 || b3;
         }
 
         public static void TweakBeforeUpdate(ACPlayerEngine acPlayerEngine, GameTime gameTime)
@@ -132,11 +128,11 @@ namespace DalbeZo
             if (mat == null)
                 return;
 
-            var mem = pd.MaterialData.GetSwitchItem(switchName);
-            if (mem == null)
+            var sw = pd.MaterialData.GetSwitchItem(switchName);
+            if (sw == null)
                 return;
 
-            var switchOn = mem.On;
+            var switchOn = sw.On;
         }
 
         private static void CheckGameItem_SystemSwitch(ACTKoolData.Material.SwitchType systemSwitchName, ACTKoolData.ProjectData pd)
@@ -148,9 +144,9 @@ namespace DalbeZo
             if (mat == null)
                 return;
 
-            var mem = mat.SystemSwitchItems[(int)systemSwitchName];
+            var sw = mat.SystemSwitchItems[(int)systemSwitchName];
 
-            var switchOn = mem.On;
+            var switchOn = sw.On;
         }
 
     }
