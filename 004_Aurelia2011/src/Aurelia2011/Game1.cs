@@ -9,7 +9,6 @@ using Microsoft.Xna.Framework.Media;
 using ACTKoolData;
 using ACPlayer;
 using System.Resources;
-using DalbeZo;
 using System.Reflection;
 #endregion
 

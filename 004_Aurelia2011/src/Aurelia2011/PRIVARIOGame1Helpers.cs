@@ -1,6 +1,5 @@
 using ACPlayer;
 using ACTKoolData;
-using Aurelia2011;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.GamerServices;
@@ -8,7 +7,7 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using System.Resources;
 
-namespace DalbeZo
+namespace Aurelia2011
 {
     /// <summary>
     /// My extension of class Game1, aka ACPlayer 
@@ -47,15 +46,12 @@ namespace DalbeZo
         /// <returns></returns>
         public static bool TestForQuickExit_Back()
         {
-            bool value;
-
             bool p0 = GamePad.GetState(PlayerIndex.One).Buttons.Back == ButtonState.Pressed;
             bool p1 = GamePad.GetState(PlayerIndex.Two).Buttons.Back == ButtonState.Pressed;
             bool p2 = GamePad.GetState(PlayerIndex.Three).Buttons.Back == ButtonState.Pressed;
             bool p3 = GamePad.GetState(PlayerIndex.Four).Buttons.Back == ButtonState.Pressed;
 
-            value = p0 || p1 || p2;
-            return value || p3;
+            return p0 || p1 || p2 || p3;
         }
 
         /// <summary>
