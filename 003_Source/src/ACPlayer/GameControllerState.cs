@@ -2,8 +2,7 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 using System;
 
-using ACTBl = ACTKoolData.ButtonType;
-using ActBst = ACTKoolData.ButtonStatusType;
+using ACTKoolData;
 
 namespace ACPlayer
 {
@@ -42,12 +41,12 @@ namespace ACPlayer
                 gameControllerStateInfo.Update(elapsedGameTime);
         }
 
-        public ACTBl GetButtonType(int index, ActBst buttonStatusType)
+        public ButtonType GetButtonType(int index, ButtonStatusType buttonStatusType)
         {
             if (index < gameControllerStateInfos.Length)
                 return gameControllerStateInfos[index].GetButtonType(buttonStatusType);
             else
-                return ACTBl.None;
+                return ButtonType.None;
         }
 
         public bool IsButtonPressImpact(int index, Buttons button)
@@ -75,10 +74,10 @@ namespace ACPlayer
             /// </summary>
             private GamePadState prevGamePadState;
 
-            private ACTBl pressButtonType;
-            private ACTBl releaseButtonType;
-            private ACTBl impactButtonType;
-            private ACTBl repeateButtonType;
+            private ButtonType pressButtonType;
+            private ButtonType releaseButtonType;
+            private ButtonType impactButtonType;
+            private ButtonType repeateButtonType;
             private TimeSpan repeateTimeSpan;
             private static readonly float RepeatFirstWaitTime = 0.5f;
             private static readonly float RepeatSecondWaitTime = 1F / 7.5F;
@@ -98,128 +97,128 @@ namespace ACPlayer
                 gamePadState = GamePad.GetState(playerIndex);
 
                 var pressButtonType_prev = pressButtonType;
-                pressButtonType = impactButtonType = repeateButtonType = ACTBl.None;
+                pressButtonType = impactButtonType = repeateButtonType = ButtonType.None;
 
                 var stickLeft = gamePadState.ThumbSticks.Left;
                 var stickLeft_prev = prevGamePadState.ThumbSticks.Left;
 
                 if (StickPressMin <= stickLeft.Y)
                 {
-                    pressButtonType |= ACTBl.Up;
+                    pressButtonType |= ButtonType.Up;
                     if (StickPressMin > stickLeft_prev.Y)
-                        impactButtonType |= ACTBl.Up;
+                        impactButtonType |= ButtonType.Up;
                 }
                 else if (-StickPressMin >= stickLeft.Y)
                 {
-                    pressButtonType |= ACTBl.Down;
+                    pressButtonType |= ButtonType.Down;
                     if (-StickPressMin < stickLeft_prev.Y)
-                        impactButtonType |= ACTBl.Down;
+                        impactButtonType |= ButtonType.Down;
                 }
 
                 if (StickPressMin <= stickLeft.X)
                 {
-                    pressButtonType |= ACTBl.Right;
+                    pressButtonType |= ButtonType.Right;
                     if (StickPressMin > stickLeft_prev.X)
-                        impactButtonType |= ACTBl.Right;
+                        impactButtonType |= ButtonType.Right;
                 }
                 else if (-StickPressMin >= stickLeft.X)
                 {
-                    pressButtonType |= ACTBl.Left;
+                    pressButtonType |= ButtonType.Left;
                     if (-StickPressMin < stickLeft_prev.X)
-                        impactButtonType |= ACTBl.Left;
+                        impactButtonType |= ButtonType.Left;
                 }
 
                 if (gamePadState.DPad.Up == ButtonState.Pressed)
                 {
-                    pressButtonType |= ACTBl.Up;
+                    pressButtonType |= ButtonType.Up;
                     if (prevGamePadState.DPad.Up == ButtonState.Released)
-                        impactButtonType |= ACTBl.Up;
+                        impactButtonType |= ButtonType.Up;
                 }
                 if (gamePadState.DPad.Down == ButtonState.Pressed)
                 {
-                    pressButtonType |= ACTBl.Down;
+                    pressButtonType |= ButtonType.Down;
                     if (prevGamePadState.DPad.Down == ButtonState.Released)
-                        impactButtonType |= ACTBl.Down;
+                        impactButtonType |= ButtonType.Down;
                 }
                 if (gamePadState.DPad.Left == ButtonState.Pressed)
                 {
-                    pressButtonType |= ACTBl.Left;
+                    pressButtonType |= ButtonType.Left;
                     if (prevGamePadState.DPad.Left == ButtonState.Released)
-                        impactButtonType |= ACTBl.Left;
+                        impactButtonType |= ButtonType.Left;
                 }
                 if (gamePadState.DPad.Right == ButtonState.Pressed)
                 {
-                    pressButtonType |= ACTBl.Right;
+                    pressButtonType |= ButtonType.Right;
                     if (prevGamePadState.DPad.Right == ButtonState.Released)
-                        impactButtonType |= ACTBl.Right;
+                        impactButtonType |= ButtonType.Right;
                 }
 
                 if (gamePadState.Buttons.A == ButtonState.Pressed)
                 {
-                    pressButtonType |= ACTBl.ButtonA;
+                    pressButtonType |= ButtonType.ButtonA;
                     if (prevGamePadState.Buttons.A == ButtonState.Released)
-                        impactButtonType |= ACTBl.ButtonA;
+                        impactButtonType |= ButtonType.ButtonA;
                 }
                 if (gamePadState.Buttons.B == ButtonState.Pressed)
                 {
-                    pressButtonType |= ACTBl.ButtonB;
+                    pressButtonType |= ButtonType.ButtonB;
                     if (prevGamePadState.Buttons.B == ButtonState.Released)
-                        impactButtonType |= ACTBl.ButtonB;
+                        impactButtonType |= ButtonType.ButtonB;
                 }
                 if (gamePadState.Buttons.X == ButtonState.Pressed)
                 {
-                    pressButtonType |= ACTBl.ButtonX;
+                    pressButtonType |= ButtonType.ButtonX;
                     if (prevGamePadState.Buttons.X == ButtonState.Released)
-                        impactButtonType |= ACTBl.ButtonX;
+                        impactButtonType |= ButtonType.ButtonX;
                 }
                 if (gamePadState.Buttons.Y == ButtonState.Pressed)
                 {
-                    pressButtonType |= ACTBl.ButtonY;
+                    pressButtonType |= ButtonType.ButtonY;
                     if (prevGamePadState.Buttons.Y == ButtonState.Released)
-                        impactButtonType |= ACTBl.ButtonY;
+                        impactButtonType |= ButtonType.ButtonY;
                 }
                 if (gamePadState.Buttons.LeftShoulder == ButtonState.Pressed)
                 {
-                    pressButtonType |= ACTBl.ButtonL;
+                    pressButtonType |= ButtonType.ButtonL;
                     if (prevGamePadState.Buttons.LeftShoulder == ButtonState.Released)
-                        impactButtonType |= ACTBl.ButtonL;
+                        impactButtonType |= ButtonType.ButtonL;
                 }
                 if (gamePadState.Buttons.RightShoulder == ButtonState.Pressed)
                 {
-                    pressButtonType |= ACTBl.ButtonR;
+                    pressButtonType |= ButtonType.ButtonR;
                     if (prevGamePadState.Buttons.RightShoulder == ButtonState.Released)
-                        impactButtonType |= ACTBl.ButtonR;
+                        impactButtonType |= ButtonType.ButtonR;
                 }
                 if (TriggerPressMin <= gamePadState.Triggers.Left)
                 {
-                    pressButtonType |= ACTBl.ButtonZL;
+                    pressButtonType |= ButtonType.ButtonZL;
                     if (TriggerPressMin > prevGamePadState.Triggers.Left)
-                        impactButtonType |= ACTBl.ButtonZL;
+                        impactButtonType |= ButtonType.ButtonZL;
                 }
                 if (TriggerPressMin <= gamePadState.Triggers.Right)
                 {
-                    pressButtonType |= ACTBl.ButtonZR;
+                    pressButtonType |= ButtonType.ButtonZR;
                     if (TriggerPressMin > prevGamePadState.Triggers.Right)
-                        impactButtonType |= ACTBl.ButtonZR;
+                        impactButtonType |= ButtonType.ButtonZR;
                 }
                 if (gamePadState.Buttons.Start == ButtonState.Pressed)
                 {
-                    pressButtonType |= ACTBl.ButtonStart;
+                    pressButtonType |= ButtonType.ButtonStart;
                     if (prevGamePadState.Buttons.Start == ButtonState.Released)
-                        impactButtonType |= ACTBl.ButtonStart;
+                        impactButtonType |= ButtonType.ButtonStart;
                 }
                 if (gamePadState.Buttons.Back == ButtonState.Pressed)
                 {
-                    pressButtonType |= ACTBl.ButtonSelect;
+                    pressButtonType |= ButtonType.ButtonSelect;
                     if (prevGamePadState.Buttons.Back == ButtonState.Released)
-                        impactButtonType |= ACTBl.ButtonSelect;
+                        impactButtonType |= ButtonType.ButtonSelect;
                 }
 
                 releaseButtonType = pressButtonType_prev & ~pressButtonType;
 
                 if (repeateTimeSpan.TotalSeconds == 0)
                 {
-                    if (pressButtonType_prev == ACTBl.None && pressButtonType != ACTBl.None)
+                    if (pressButtonType_prev == ButtonType.None && pressButtonType != ButtonType.None)
                     {
                         repeateTimeSpan += elapsedGameTime;
                         repeateButtonType = pressButtonType;
@@ -227,14 +226,14 @@ namespace ACPlayer
                 }
                 else if (repeateTimeSpan.TotalSeconds < RepeatFirstWaitTime)
                 {
-                    if (pressButtonType == ACTBl.None)
+                    if (pressButtonType == ButtonType.None)
                         repeateTimeSpan = TimeSpan.Zero;
                     else
                         repeateTimeSpan += elapsedGameTime;
                 }
                 else
                 {
-                    if (pressButtonType == ACTBl.None)
+                    if (pressButtonType == ButtonType.None)
                         repeateTimeSpan = TimeSpan.Zero;
                     else
                     {
@@ -249,20 +248,20 @@ namespace ACPlayer
                 }
             }
 
-            public ACTBl GetButtonType(ActBst buttonStatusType)
+            public ButtonType GetButtonType(ButtonStatusType buttonStatusType)
             {
                 switch (buttonStatusType)
                 {
-                    case ActBst.Press:
+                    case ButtonStatusType.Press:
                         return pressButtonType;
-                    case ActBst.Release:
-                    case ActBst.DownToUp:
+                    case ButtonStatusType.Release:
+                    case ButtonStatusType.DownToUp:
                         return releaseButtonType;
-                    case ActBst.Impact:
+                    case ButtonStatusType.Impact:
                         return impactButtonType;
-                    case ActBst.Repeat:
+                    case ButtonStatusType.Repeat:
                         return repeateButtonType;
-                    default:return ACTBl.None;
+                    default:return ButtonType.None;
                 }
             }
 
