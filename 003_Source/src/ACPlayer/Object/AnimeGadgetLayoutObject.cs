@@ -2108,8 +2108,8 @@ namespace ACPlayer.Object
             Rectangle checkRect = new Rectangle((int)collisionRect.X, (int)collisionRect.Y, (int)collisionRect.Z, (int)collisionRect.W);
 
             // 重力移動タイプ以外はジャンプ中は調べない
-            bool plugInType = (acPlayerEngine.CurrentPlugInData.PlugInType == PlugInType.Gravity);
-            if (!plugInType && this.Jump) return;
+            bool isGravity = (acPlayerEngine.CurrentPlugInData.PlugInType == PlugInType.Gravity);
+            if (!isGravity && this.Jump) return;
 
             int tileWidth = acPlayerEngine.CurrentPlugInData.TileWidth;
             int tileHeight = acPlayerEngine.CurrentPlugInData.TileHeight;
@@ -2236,22 +2236,22 @@ namespace ACPlayer.Object
                 WallStyle wallStyle = this.CheckCollision(collisionRect, tileColisionrect, base.MoveLocation, out adjustVec, false, true);
                 if (wallStyle == WallStyle.None) continue;
 
-                int idxHeight;
-                if (checkTile.X < 0) idxHeight = 0;
-                else
-                {
-                    if (checkTile.X >= canvasSize.X) idxHeight = tileObjectWidth - 1;
-                    else idxHeight = checkTile.X / tileWidth;
-                }
                 int idxWidth;
-                if (checkTile.Y < 0) idxWidth = 0;
+                if (checkTile.X < 0) idxWidth = 0;
                 else
                 {
-                    if (checkTile.Y >= canvasSize.Y) idxWidth = tileObjectHeight - 1;
-                    else idxWidth = checkTile.Y / tileHeight;
+                    if (checkTile.X >= canvasSize.X) idxWidth = tileObjectWidth - 1;
+                    else idxWidth = checkTile.X / tileWidth;
+                }
+                int idxHeight;
+                if (checkTile.Y < 0) idxHeight = 0;
+                else
+                {
+                    if (checkTile.Y >= canvasSize.Y) idxHeight = tileObjectHeight - 1;
+                    else idxHeight = checkTile.Y / tileHeight;
                 }
 
-                TileObject tileObject = this.ParentLayer.TileObjects[idxWidth, idxHeight];
+                TileObject tileObject = this.ParentLayer.TileObjects[idxHeight, idxWidth];
                 if (tileObject == null || tileObject.TileParam == null) continue;
 
                 WallStyle tileWallStyle = tileObject.TileParam.WallStyle;
@@ -2272,7 +2272,7 @@ namespace ACPlayer.Object
                 }
             }
 
-            if (plugInType)
+            if (isGravity)
             {
                 // 衝突箇所があったかどうか
                 if ((retWallStyle & WallStyle.Top) == WallStyle.Top && this.topParentAnimeGadgetLayoutObject == null) this.Location = new Vector2(this.Location.X, this.Location.Y + 1f);
@@ -2364,7 +2364,7 @@ namespace ACPlayer.Object
             Vector4 animeGadgetLayoutObjectRect = this.defenseBoundingBox.BoxRect;
             if (animeGadgetLayoutObjectRect.Z == 0f || animeGadgetLayoutObjectRect.W == 0f) return false;
 
-            bool plugInType = acPlayerEngine.CurrentPlugInData.PlugInType == PlugInType.Gravity;
+            bool isGravity = acPlayerEngine.CurrentPlugInData.PlugInType == PlugInType.Gravity;
             bool checkOut = acPlayerEngine.CurrentPlugInData.PlugInType != PlugInType.Curtain && !this.AnimeGadgetData.CreateParam.Overlap;
 
             bool first = true;
@@ -2390,7 +2390,7 @@ namespace ACPlayer.Object
                     if (first) continue;
 
                     // 重なれない判定
-                    if (this.CheckObjectCollision(acPlayerEngine, animeGadgetLayoutObject, ref animeGadgetLayoutObjectRect, moveLocation, plugInType, checkOut)) return true;
+                    if (this.CheckObjectCollision(acPlayerEngine, animeGadgetLayoutObject, ref animeGadgetLayoutObjectRect, moveLocation, isGravity, checkOut)) return true;
                 }
             }
             else
@@ -2398,7 +2398,7 @@ namespace ACPlayer.Object
                 foreach (AnimeGadgetLayoutObject animeGadgetLayoutObject in checkObjectList)
                 {
                     // 重なれない判定
-                    if (this.CheckObjectCollision(acPlayerEngine, animeGadgetLayoutObject, ref animeGadgetLayoutObjectRect, moveLocation, plugInType, checkOut)) return true;
+                    if (this.CheckObjectCollision(acPlayerEngine, animeGadgetLayoutObject, ref animeGadgetLayoutObjectRect, moveLocation, isGravity, checkOut)) return true;
                 }
             }
 
@@ -3707,19 +3707,19 @@ namespace ACPlayer.Object
         {
             if (this.Active)
             {
-                Vector2 location;
-                if (this.AnimeInfoData == null) location = Vector2.Zero;
-                else location = new Vector2(this.AnimeInfoData.PatternWidth, this.AnimeInfoData.PatternHeight);
+                Vector2 size;
+                if (this.AnimeInfoData == null) size = Vector2.Zero;
+                else size = new Vector2(this.AnimeInfoData.PatternWidth, this.AnimeInfoData.PatternHeight);
 
-                Vector2 rect = location;
+                Vector2 margin = size;
 
                 if (!this.SrcData.AnimeGadgetData.CreateParam.AlwaysActivity)
                 {
                     PlugInData plugInData = acPlayerEngine.CurrentPlugInData;
-                    rect += new Vector2(this.SrcData.AnimeGadgetData.CreateParam.ActivityCameraRange * plugInData.TileWidth, this.SrcData.AnimeGadgetData.CreateParam.ActivityCameraRange * plugInData.TileHeight);
+                    margin += new Vector2(this.SrcData.AnimeGadgetData.CreateParam.ActivityCameraRange * plugInData.TileWidth, this.SrcData.AnimeGadgetData.CreateParam.ActivityCameraRange * plugInData.TileHeight);
                 }
 
-                return !acPlayerEngine.IsCameraActive(this.CollisionLocation, location, rect);
+                return !acPlayerEngine.IsCameraActive(this.CollisionLocation, size, margin);
             }
             return false;
         }

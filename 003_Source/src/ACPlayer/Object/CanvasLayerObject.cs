@@ -142,10 +142,10 @@ namespace ACPlayer.Object
 			PlugInData plugInData = acPlayerEngine.CurrentPlugInData;
 			int tileWidth = plugInData.TileWidth, tileHeight = plugInData.TileHeight;
 			Dictionary<Point, Point>.Enumerator enumerator = SrcData.LayoutTilePosDic.GetEnumerator();
-			int left, right, top, bottom;
-			right = TileObjects.GetLength(1);
-			bottom = TileObjects.GetLength(0);
-			left = top = 0;
+			int maxX, minX, maxY, minY;
+			minX = TileObjects.GetLength(1);
+			minY = TileObjects.GetLength(0);
+			maxX = maxY = 0;
 			while (enumerator.MoveNext())
 			{
 				int x = enumerator.Current.Key.X;	// タイル横位置[タイル個数]
@@ -164,29 +164,29 @@ namespace ACPlayer.Object
 
 				// 行[縦位置]フラグを設定
 				drawTileLineFlags[y / 4] |= (byte)(1 << (y % 4));
-				if (x < right)
+				if (x < minX)
 				{
-					right = x;
+					minX = x;
 				}
-				if (y < bottom)
+				if (y < minY)
 				{
-					bottom = y;
+					minY = y;
 				}
-				if (left < x)
+				if (maxX < x)
 				{
-					left = x;
+					maxX = x;
 				}
-				if (top < y)
+				if (maxY < y)
 				{
-					top = y;
+					maxY = y;
 				}
 			}
 
 			// 描画矩形を求める
-			drawTileRect.X = right;
-			drawTileRect.Y = bottom;
-			drawTileRect.Width = left - right + 1;
-			drawTileRect.Height = top - bottom + 1;
+			drawTileRect.X = minX;
+			drawTileRect.Y = minY;
+			drawTileRect.Width = maxX - minX + 1;
+			drawTileRect.Height = maxY - minY + 1;
 
 			Dictionary<string, GadgetLayoutData>.Enumerator gadgetLayoutEnumerator =
 				SrcData.GadgetLayoutDataDic.GetEnumerator();

@@ -291,8 +291,8 @@ namespace ACPlayer.Object
             if (null == selectLayoutObjects)
                 return selectIdx;
 
-            int selectLayoutObjectCount = selectLayoutObjects.Length - 1;
-            if (0 >= selectLayoutObjectCount)
+            int lastSelectIdx = selectLayoutObjects.Length - 1;
+            if (0 >= lastSelectIdx)
                 return selectIdx;
 
             if (0 == moveParam)
@@ -313,7 +313,7 @@ namespace ACPlayer.Object
                     if (0 <= moveParam)
                         selectIdx = 1;
                     else
-                        selectIdx = selectLayoutObjectCount;
+                        selectIdx = lastSelectIdx;
                 }
 
                 if (SrcData.GroupLayoutDatas[selectIdx] is ButtonLayoutData ||

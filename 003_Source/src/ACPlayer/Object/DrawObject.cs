@@ -399,12 +399,12 @@ namespace ACPlayer.Object
 		/// </summary>
 		protected float CalcLayerDepth(Vector2 offset, int viewHeight)
 		{
-			var sa = 1.5f / viewHeight;
-			var flt = (viewHeight - 3f) / viewHeight;
-			if (-offset.Y + viewHeight < this.CollisionLocation.Y) return sa + flt;
-			var f = sa;
-			if (this.CollisionLocation.Y >= -offset.Y) f += (CollisionLocation.Y + offset.Y) / viewHeight * flt;
-			return f;
+			var minDepth = 1.5f / viewHeight;
+			var depthRange = (viewHeight - 3f) / viewHeight;
+			if (-offset.Y + viewHeight < this.CollisionLocation.Y) return minDepth + depthRange;
+			var depth = minDepth;
+			if (this.CollisionLocation.Y >= -offset.Y) depth += (CollisionLocation.Y + offset.Y) / viewHeight * depthRange;
+			return depth;
 		}
 
 		/// <summary>

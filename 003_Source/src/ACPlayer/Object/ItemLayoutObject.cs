@@ -74,9 +74,9 @@ namespace ACPlayer.Object
 		{
 			if (SrcData == null || !Show) return;
 
-			DrawParam offset = ProjectData.ObjectDrawParam;
-			if (drawParam != null) drawParam.CopyTo(offset);
-			offset.Offset += Location;
+			DrawParam frameDrawParam = ProjectData.ObjectDrawParam;
+			if (drawParam != null) drawParam.CopyTo(frameDrawParam);
+			frameDrawParam.Offset += Location;
 
 			DrawParam itemDrawParam;
 			ItemData itemData;
@@ -97,37 +97,37 @@ namespace ACPlayer.Object
 			if (itemData == null) return;
 			if (!itemData.InfoData.IsVisible) return;
 
-			itemData.Draw(sb, animeFrameData, itemDrawParam, offset, 1f);
+			itemData.Draw(sb, animeFrameData, itemDrawParam, frameDrawParam, 1f);
 
 			if (SrcData.ShowInfoText && SrcData.InfoTextFontItem != null && itemData.InfoData.InfoTextItem != null)
-				SrcData.InfoTextFontItem.DirectDraw(sb, itemData.InfoData.InfoTextItem, SrcData.InfoTextOffset + offset.Offset, itemDrawParam);
+				SrcData.InfoTextFontItem.DirectDraw(sb, itemData.InfoData.InfoTextItem, SrcData.InfoTextOffset + frameDrawParam.Offset, itemDrawParam);
 
 			if (SrcData.StatusParamFontItem != null) {
 				if (SrcData.ShowImage) {
-					offset.Offset += SrcData.ImageOffset;
-					itemData.Draw(sb, animeFrameData, itemDrawParam, offset, 0f);
-					offset.Offset -= SrcData.ImageOffset;
+					frameDrawParam.Offset += SrcData.ImageOffset;
+					itemData.Draw(sb, animeFrameData, itemDrawParam, frameDrawParam, 0f);
+					frameDrawParam.Offset -= SrcData.ImageOffset;
 				}
 
-				if (SrcData.ShowPrice) DrawNumber(sb, itemData.InfoData.Price, SrcData.PriceOffset, offset, itemDrawParam);
+				if (SrcData.ShowPrice) DrawNumber(sb, itemData.InfoData.Price, SrcData.PriceOffset, frameDrawParam, itemDrawParam);
 				if (SrcData.ShowCount) {
 					int count;
 					if (itemData.InfoData.SetMemoryItem == null) count = 0;
 					else count = (int)itemData.InfoData.SetMemoryItem.Value;
-					DrawNumber(sb, count, SrcData.CountOffset, offset, itemDrawParam);
+					DrawNumber(sb, count, SrcData.CountOffset, frameDrawParam, itemDrawParam);
 				}
-				if (SrcData.ShowMaxCount) DrawNumber(sb, itemData.InfoData.MaxCount, SrcData.MaxCountOffset, offset, itemDrawParam);
+				if (SrcData.ShowMaxCount) DrawNumber(sb, itemData.InfoData.MaxCount, SrcData.MaxCountOffset, frameDrawParam, itemDrawParam);
 
 				if (0 < SrcData.StatusParamOffsetDic.Count) {
 					foreach (ItemParamData itemParamData in itemData.InfoData.ItemParamDataList) {
 						if (SrcData.StatusParamOffsetDic.ContainsKey((byte)itemParamData.StatusParamType)) {
-							int num;
-							if (itemParamData.NumberUnit) num = (int)itemParamData.Param;
+							int statusValue;
+							if (itemParamData.NumberUnit) statusValue = (int)itemParamData.Param;
 							else {
-								if (acPlayerEngine.PlayerGadgetLayoutObject == null) num = 0;
-								else num = (int)(itemParamData.Param * acPlayerEngine.PlayerGadgetLayoutObject.GetStatusParam(itemParamData.StatusParamType) / 100f);
+								if (acPlayerEngine.PlayerGadgetLayoutObject == null) statusValue = 0;
+								else statusValue = (int)(itemParamData.Param * acPlayerEngine.PlayerGadgetLayoutObject.GetStatusParam(itemParamData.StatusParamType) / 100f);
 							}
-							DrawNumber(sb, num, SrcData.StatusParamOffsetDic[(byte)itemParamData.StatusParamType], offset, itemDrawParam);
+							DrawNumber(sb, statusValue, SrcData.StatusParamOffsetDic[(byte)itemParamData.StatusParamType], frameDrawParam, itemDrawParam);
 						}
 					}
 				}

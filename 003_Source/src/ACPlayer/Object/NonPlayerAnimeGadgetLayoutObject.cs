@@ -286,14 +286,14 @@ namespace ACPlayer.Object
 				return;
 			}
 			Vector2 gadgetSize = Size;
-			bool inActive = acPlayerEngine.IsCameraActive(
+			bool inCameraRange = acPlayerEngine.IsCameraActive(
 				CollisionLocation, gadgetSize,
 				new Vector2(
 					createParam.ActivityCameraRange * acPlayerEngine.CurrentPlugInData.TileWidth + gadgetSize.X,
 					createParam.ActivityCameraRange * acPlayerEngine.CurrentPlugInData.TileHeight + gadgetSize.Y));
 			if (Active)
 			{
-				if (inActive || null != parentAnimeGadgetLayoutObject)
+				if (inCameraRange || null != parentAnimeGadgetLayoutObject)
 				{
 					return;
 				}
@@ -301,7 +301,7 @@ namespace ACPlayer.Object
 			}
 			else
 			{
-				if (inActive)
+				if (inCameraRange)
 				{
 					if (!Restart)
 					{
