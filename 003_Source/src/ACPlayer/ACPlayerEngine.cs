@@ -120,10 +120,10 @@ namespace ACPlayer
 		string[] fileNames;
 		TimeSpan rumbleRestTime;
 		float rumblePower;
-		private SpriteFont Font1;
-		private SpriteFont Font2;
-		private Vector2 FontPos;
-		private Vector2 FontPos2;
+		private SpriteFont pausedFont;
+		private SpriteFont exitFont;
+		private Vector2 pausedTextPosition;
+		private Vector2 exitTextPosition;
 		public Vector2 ScrollPos;
 		private Queue<NonPlayerAnimeGadgetLayoutObject> recycleNonPlayerObjectQueue;
 		private Queue<BulletAnimeGadgetLayoutObject> recycleBulletObjectQueue;
@@ -181,8 +181,8 @@ namespace ACPlayer
 		{
 			base.LoadContent();
 			spriteBatch = new SpriteBatch(Game.GraphicsDevice);
-			Font1 = Game.Content.Load<SpriteFont>("Kootenay");
-			Font2 = Game.Content.Load<SpriteFont>("Exit");
+			pausedFont = Game.Content.Load<SpriteFont>("Kootenay");
+			exitFont = Game.Content.Load<SpriteFont>("Exit");
 			DebugUtil.Initialize(this);
 
 			audioEngine = new AudioEngine("Content/Module/Audio.xgs");
@@ -212,8 +212,8 @@ namespace ACPlayer
 			if (flowchartLinkData != null) BeginAfterCanvasEffectToFlow(flowchartLinkData.AfterEffectParam);
 			ScrollPos.X= 0;
 			ScrollPos.Y= 0;
-			FontPos = new Vector2(640, 360);
-			FontPos2 = new Vector2(640, 400);
+			pausedTextPosition = new Vector2(640, 360);
+			exitTextPosition = new Vector2(640, 400);
 		}
 		private void InitializeCanvas()
 		{
@@ -584,7 +584,7 @@ namespace ACPlayer
 
 					try
 					{
-						Guide.BeginShowMessageBox("Unexpected Data Error", "Dreams had an unexptected issue with reading or writing data. Please verify that the Memory Unit (if you're using one) is in the console and does not have corrupt data on it. The game will now exit to the dashboard so that you can verify this.", new string[] { "Ok" }, 0, MessageBoxIcon.Warning, ultimatecrash, null);
+						Guide.BeginShowMessageBox("Unexpected Data Error", "Dreams had an unexptected issue with reading or writing data. Please verify that the Memory Unit (if you're using one) is in the console and does not have corrupt data on it. The game will now exit to the dashboard so that you can verify this.", new string[] { "Ok" }, 0, MessageBoxIcon.Warning, ExitAfterErrorMessageBox, null);
 					}
 					catch { }
 				}
@@ -683,7 +683,7 @@ namespace ACPlayer
 			ProjectData.SetSwitch(SwitchType.Copy, false);
 			login = true;
 		}
-		void ultimatecrash(IAsyncResult result)
+		void ExitAfterErrorMessageBox(IAsyncResult result)
 		{
 
 			int? choice = Guide.EndShowMessageBox(result);
@@ -713,14 +713,14 @@ namespace ACPlayer
 			if (paused)
 			{
 				spriteBatch.Begin();
-				string text = "Paused";
-				string text2 = "Back Button - Return to Xbox Dashboard";
-				Vector2 size = Font1.MeasureString(text) / 2;
-				Vector2 size2 = Font2.MeasureString(text2) / 2;
-				spriteBatch.DrawString(Font1, text, FontPos, Color.White, 0,
-					size, 1f, SpriteEffects.None, 0.5f);
-				spriteBatch.DrawString(Font2, text2, FontPos2, Color.White, 0,
-					size2, 1f, SpriteEffects.None, 0.5f);
+				string pausedText = "Paused";
+				string exitText = "Back Button - Return to Xbox Dashboard";
+				Vector2 pausedOrigin = pausedFont.MeasureString(pausedText) / 2;
+				Vector2 exitOrigin = exitFont.MeasureString(exitText) / 2;
+				spriteBatch.DrawString(pausedFont, pausedText, pausedTextPosition, Color.White, 0,
+					pausedOrigin, 1f, SpriteEffects.None, 0.5f);
+				spriteBatch.DrawString(exitFont, exitText, exitTextPosition, Color.White, 0,
+					exitOrigin, 1f, SpriteEffects.None, 0.5f);
 				// Flush the sprite batch and restore the device state to 
 				// what XNA expects. 
 				spriteBatch.End();
@@ -1216,13 +1216,13 @@ namespace ACPlayer
 				foreach (DrawObject drawObject in canvasLayerObject.UpdateObjectList)
 				{
 					if (attackerObject == drawObject) continue;
-					AnimeGadgetLayoutObject object2 = drawObject as AnimeGadgetLayoutObject;
-					if (object2 == null) continue;
-					if (object2.HitSkip || object2.ActionProgramData == null || !object2.Show) continue;
-					if (object2.AnimeInfoData == null) continue;
-					if (object2.FamilyId == attackerObject.FamilyId) continue;
-					if (!IsCameraActive(object2.CollisionLocation)) continue;
-					object2.CalcDamage(this, attackerObject);
+					AnimeGadgetLayoutObject targetObject = drawObject as AnimeGadgetLayoutObject;
+					if (targetObject == null) continue;
+					if (targetObject.HitSkip || targetObject.ActionProgramData == null || !targetObject.Show) continue;
+					if (targetObject.AnimeInfoData == null) continue;
+					if (targetObject.FamilyId == attackerObject.FamilyId) continue;
+					if (!IsCameraActive(targetObject.CollisionLocation)) continue;
+					targetObject.CalcDamage(this, attackerObject);
 				}
 			}
 		}

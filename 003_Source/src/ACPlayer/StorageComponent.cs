@@ -129,7 +129,7 @@ namespace ACPlayer
                         string str_contents = "The game has experienced an unexpected issue while attempting to read or write data. Please verify that your Memory Unit is in the console and it is not corrupt. Please exit to the dashboard if this message appears again.";
                         string[] buttons = new string[] { "Ok" };
                         Guide.BeginShowMessageBox(title, str_contents, buttons, 0, MessageBoxIcon.Alert,
-                            new AsyncCallback(ultimatecrash), null);
+                            new AsyncCallback(EndStorageErrorMessageBox), null);
                     }
                     catch
                     {
@@ -146,9 +146,9 @@ namespace ACPlayer
         /// 非同期表示結果
         /// </summary>
         /// <param name="result">結果</param>
-        private void ultimatecrash(IAsyncResult result)
+        private void EndStorageErrorMessageBox(IAsyncResult result)
         {
-            int? res = Guide.EndShowMessageBox(result);
+            Guide.EndShowMessageBox(result);
             status = Status.BeginStorageDeviceSelect;
         }
 
@@ -174,7 +174,7 @@ namespace ACPlayer
                         string str_contents = "The game has experienced an unexpected issue while attempting to read or write data. Please verify that your Memory Unit is in the console and it is not corrupt. Please exit to the dashboard if this message appears again.";
                         string[] buttons = new string[] { "Ok" };
                         Guide.BeginShowMessageBox(title, str_contents, buttons, 0, MessageBoxIcon.Alert,
-                            new AsyncCallback(ultimatecrash), null);
+                            new AsyncCallback(EndStorageErrorMessageBox), null);
                     }
                     catch
                     {
@@ -273,7 +273,7 @@ namespace ACPlayer
                         string str_contents = "The game has experienced an unexpected issue while attempting to read or write data. Please verify that your Memory Unit is in the console and it is not corrupt. Please exit to the dashboard if this message appears again.";
                         string[] buttons = new string[] { "Ok" };
                         Guide.BeginShowMessageBox(title, str_contents, buttons, 0, MessageBoxIcon.Alert,
-                            new AsyncCallback(ultimatecrash), null);
+                            new AsyncCallback(EndStorageErrorMessageBox), null);
                     }
                     catch
                     {

@@ -253,7 +253,7 @@ namespace ACPlayer.Object
         /// <summary>
         /// アニメゲームイベントデータ
         /// </summary>
-        private AnimeGadgetData animeGagetData;
+        private AnimeGadgetData animeGadgetData;
 
         /// <summary>
         /// アニメゲームイベントデータ
@@ -262,12 +262,12 @@ namespace ACPlayer.Object
         {
             get
             {
-                return this.animeGagetData;
+                return this.animeGadgetData;
             }
 
             set
             {
-                this.animeGagetData = value;
+                this.animeGadgetData = value;
             }
         }
 
@@ -1393,10 +1393,10 @@ namespace ACPlayer.Object
 
             if (this.AnimeGadgetData.ChildDic != null)
             {
-                Dictionary<int, AnimeGadgetData>.Enumerator enumrator = this.AnimeGadgetData.ChildDic.GetEnumerator();
-                while (enumrator.MoveNext())
+                Dictionary<int, AnimeGadgetData>.Enumerator enumerator = this.AnimeGadgetData.ChildDic.GetEnumerator();
+                while (enumerator.MoveNext())
                 {
-                    this.CreateNewGadgetConnectChild(acPlayerEngine, enumrator.Current.Key, enumrator.Current.Value);
+                    this.CreateNewGadgetConnectChild(acPlayerEngine, enumerator.Current.Key, enumerator.Current.Value);
                 }
             }
 
@@ -1979,8 +1979,8 @@ namespace ACPlayer.Object
         /// 攻撃する
         /// </summary>
         /// <param name="animeGadgetLayoutObject">攻撃対象になったアニメゲームイベント</param>
-        /// <param name="playerGagdet">プレイヤーゲームイベントかどうか</param>
-        protected virtual void AttackGadget(ACPlayerEngine acPlayerEngine, AnimeGadgetLayoutObject animeGadgetLayoutObject, bool playerGagdet)
+        /// <param name="playerGadget">プレイヤーゲームイベントかどうか</param>
+        protected virtual void AttackGadget(ACPlayerEngine acPlayerEngine, AnimeGadgetLayoutObject animeGadgetLayoutObject, bool playerGadget)
         {
             // 当たった先に無敵フラグが立っている場合はダメージを受ける
             if (animeGadgetLayoutObject.NoDamage)
@@ -1992,7 +1992,7 @@ namespace ACPlayer.Object
                 // 当たった先にダメージを与える
                 animeGadgetLayoutObject.CalcDamage(acPlayerEngine, this);
 
-                if (playerGagdet) this.HitPlayer = true;
+                if (playerGadget) this.HitPlayer = true;
                 this.HitObject = true;
             }
         }
@@ -2483,10 +2483,10 @@ namespace ACPlayer.Object
                 Vector2 scale = frameDrawParam.Scale;
                 Vector2 center = frameDrawParam.Center;
                 Vector2 offset = this.DrawBaseOffset;
-                Matrix rectrixy = Matrix.CreateTranslation(frameDrawParam.Offset.X + center.X - offset.X, frameDrawParam.Offset.Y + center.Y - offset.Y, 0f);
+                Matrix translation = Matrix.CreateTranslation(frameDrawParam.Offset.X + center.X - offset.X, frameDrawParam.Offset.Y + center.Y - offset.Y, 0f);
 
-                rect.X += (int)rectrixy.Translation.X;
-                rect.Y += (int)rectrixy.Translation.Y;
+                rect.X += (int)translation.Translation.X;
+                rect.Y += (int)translation.Translation.Y;
                 rect.Width = (int)(rect.Width * scale.X);
                 rect.Height = (int)(rect.Height * scale.Y);
                 sb.Draw(DebugUtil.CollisionTexture, rect, null, new Color(color, 128), MathHelper.ToRadians(rotate), center, SpriteEffects.None, layerDepth);
@@ -2571,16 +2571,16 @@ namespace ACPlayer.Object
                 // 今の場所から逆算して作る
                 int prevFrame = this.SrcData.AnimeGadgetData.CreateParam.AfterImageFrame;
                 int max = this.HistoryDatas.Length;
-                int histtoryIdx = this.updateHistoryIdx - (this.DrawAfterImageCount * prevFrame);
-                while (histtoryIdx < 0) histtoryIdx += max;
+                int historyIdx = this.updateHistoryIdx - (this.DrawAfterImageCount * prevFrame);
+                while (historyIdx < 0) historyIdx += max;
 
                 for (int i = 0; i < this.DrawAfterImageCount; i++)
                 {
-                    AfterImageHistoryData history = this.HistoryDatas[histtoryIdx];
+                    AfterImageHistoryData history = this.HistoryDatas[historyIdx];
 
                     if (history.Show) this.afterImageObject.Draw(sb, history.Location, drawParam, layerDepth);
 
-                    histtoryIdx = (histtoryIdx + prevFrame) % max;
+                    historyIdx = (historyIdx + prevFrame) % max;
                 }
             }
 
@@ -2789,7 +2789,7 @@ namespace ACPlayer.Object
             }
 
             double totalFrames = elapsedGameTime.TotalSeconds * 60d;
-            float plgravity = CalcGravity(acPlayerEngine, totalFrames);
+            float gravity = CalcGravity(acPlayerEngine, totalFrames);
 
             // スピードで割る
             speed *= this.MoveSpeedPercent / 100f;
@@ -2805,7 +2805,7 @@ namespace ACPlayer.Object
             vec.Y *= speed;
 
             // 重力を指定
-            vec.Y += plgravity * power;
+            vec.Y += gravity * power;
 
             // 移動量を計算する
             Vector2 move = new Vector2((float)(vec.X * totalFrames), (float)(vec.Y * totalFrames));
@@ -2972,8 +2972,8 @@ namespace ACPlayer.Object
             FrameData frameData = this.FrameData;
             if (null != frameData)
             {
-                Vector4 coltyperect = this.GetCollisionRect(frameData.TileCollision);
-                if (coltyperect != Vector4.Zero) return coltyperect;
+                Vector4 collisionRect = this.GetCollisionRect(frameData.TileCollision);
+                if (collisionRect != Vector4.Zero) return collisionRect;
             }
 
             return new Vector4(this.Location + this.DrawBaseOffset, this.Size.X, this.Size.Y);
@@ -3600,11 +3600,11 @@ namespace ACPlayer.Object
                 // 子キャラの正面に作る
                 if (isOption)
                 {
-                    PlayerAnimeGadgetLayoutObject piloting = acPlayerEngine.PlayerGadgetLayoutObject;
-                    if (piloting == null) return null;
+                    PlayerAnimeGadgetLayoutObject player = acPlayerEngine.PlayerGadgetLayoutObject;
+                    if (player == null) return null;
 
-                    AfterImageAnimeLayoutObject afterImage = piloting.afterImageObject;
-                    if (afterImage == null || piloting.DrawAfterImageCount <= optionIdx) return null;
+                    AfterImageAnimeLayoutObject afterImage = player.afterImageObject;
+                    if (afterImage == null || player.DrawAfterImageCount <= optionIdx) return null;
 
                     // 残像とキャンバスの兼ね合いの内容に変えておく
                     StatusData afterStatusData = afterImage.StatusData;
@@ -3613,7 +3613,7 @@ namespace ACPlayer.Object
                     TimeSpan afterFrameTime = afterImage.FrameTime;
                     Vector2 afterImageDrawBaseOffset = afterImage.DrawBaseOffset;
                     Vector2 size = afterImage.Size;
-                    Vector2 afterImageVec = piloting.GetAfterImageLocation(optionIdx);
+                    Vector2 afterImageVec = player.GetAfterImageLocation(optionIdx);
                     afterImageVec += afterStatusData.GetDrawOffset(afterFrameIndex, afterFrameTime) + afterImageDrawBaseOffset;
                     Vector2 offsetPercent = afterStatusData.GetConnectOffsetPercent(afterFrameIndex, connectIdx, afterFrameTime);
                     afterImageVec.X += offsetPercent.X * size.X / 100f;
@@ -4007,10 +4007,10 @@ namespace ACPlayer.Object
             /// <param name="attackData">弾データ</param>
             private void CreateOptionBullet(ACPlayerEngine acPlayerEngine, AttackData attackData, int createIdx)
             {
-                PlayerAnimeGadgetLayoutObject piloting = acPlayerEngine.PlayerGadgetLayoutObject;
-                if (piloting == null) return;
+                PlayerAnimeGadgetLayoutObject player = acPlayerEngine.PlayerGadgetLayoutObject;
+                if (player == null) return;
 
-                for (int i = 0; i < piloting.AfterImageCount; i++)
+                for (int i = 0; i < player.AfterImageCount; i++)
                 {
                     attackData.GunnerObject.CreateBullet(acPlayerEngine, attackData, this, createIdx, i);
                 }
@@ -4169,29 +4169,29 @@ namespace ACPlayer.Object
 
             public void Initialize(Vector4 rect, Matrix matrix)
             {
-                float maxx = rect.X + rect.Z;
-                float maxy = rect.Y + rect.W;
+                float maxX = rect.X + rect.Z;
+                float maxY = rect.Y + rect.W;
 
-                float drectixx = rect.X * matrix.M11;
-                float drectixy = rect.X * matrix.M12;
-                float drectiyx = rect.Y * matrix.M21 + matrix.M41;
-                float drectiyy = rect.Y * matrix.M22 + matrix.M42;
+                float minXToX = rect.X * matrix.M11;
+                float minXToY = rect.X * matrix.M12;
+                float minYToX = rect.Y * matrix.M21 + matrix.M41;
+                float minYToY = rect.Y * matrix.M22 + matrix.M42;
 
-                float drectaxx = maxx * matrix.M11;
-                float drectaxy = maxx * matrix.M12;
-                float drectayx = maxy * matrix.M21 + matrix.M41;
-                float drectayy = maxy * matrix.M22 + matrix.M42;
+                float maxXToX = maxX * matrix.M11;
+                float maxXToY = maxX * matrix.M12;
+                float maxYToX = maxY * matrix.M21 + matrix.M41;
+                float maxYToY = maxY * matrix.M22 + matrix.M42;
 
-                Vector2 ibvec = new Vector2((drectixx + drectiyx), (drectixy + drectiyy));
-                Vector2 iavec = new Vector2((drectaxx + drectiyx), (drectaxy + drectiyy));
-                Vector2 aavec = new Vector2((drectaxx + drectayx), (drectaxy + drectayy));
-                Vector2 aivec = new Vector2((drectixx + drectayx), (drectixy + drectayy));
-                Vector2 iaveclen = new Vector2(2f);
+                Vector2 topLeft = new Vector2((minXToX + minYToX), (minXToY + minYToY));
+                Vector2 topRight = new Vector2((maxXToX + minYToX), (maxXToY + minYToY));
+                Vector2 bottomRight = new Vector2((maxXToX + maxYToX), (maxXToY + maxYToY));
+                Vector2 bottomLeft = new Vector2((minXToX + maxYToX), (minXToY + maxYToY));
+                Vector2 two = new Vector2(2f);
 
-                this.collisionVector1.Initialize((iavec - ibvec) / iaveclen);
-                this.collisionVector2.Initialize((aivec - ibvec) / iaveclen);
+                this.collisionVector1.Initialize((topRight - topLeft) / two);
+                this.collisionVector2.Initialize((bottomLeft - topLeft) / two);
 
-                this.centerPosition = (ibvec + aavec) / iaveclen;
+                this.centerPosition = (topLeft + bottomRight) / two;
             }
 
             public void Initialize(Vector2 location, Vector4 rect, DrawParam drawParam, float baseRotate, Vector2 baseScale, Vector2 baseOffset)
@@ -4333,7 +4333,7 @@ namespace ACPlayer.Object
 
         private enum BranchTriggerStatus
         {
-            Unknwn,
+            Unknown,
             True,
             False
         }

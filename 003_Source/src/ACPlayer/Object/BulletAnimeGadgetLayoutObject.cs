@@ -62,17 +62,17 @@ namespace ACPlayer.Object
 
 		private float CalcAngle(AnimeGadgetLayoutObject.AttackData attackData, int total, int idx)
 		{
-			float romAngle;
+			float offsetAngle;
 			if ((total & 0x01) == 0x01) { 
-				romAngle = 0f;
+				offsetAngle = 0f;
 				idx++;
-			} else romAngle = attackData.Step / 2f;
+			} else offsetAngle = attackData.Step / 2f;
 			float angle = idx / 2;
 			if ((idx & 0x01) == 0) {
 				angle = -angle;
-				romAngle = -romAngle;
+				offsetAngle = -offsetAngle;
 			}
-			return (angle * attackData.Step) + romAngle;
+			return (angle * attackData.Step) + offsetAngle;
 		}
 
 		public void Initialize(ACPlayerEngine acPlayerEngine, int createIdx)

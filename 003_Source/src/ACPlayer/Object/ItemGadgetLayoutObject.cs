@@ -177,11 +177,11 @@ namespace ACPlayer.Object
                 }
             }
             //描画パラメータ
-            DrawParam d = ProjectData.ObjectDrawParam;
+            DrawParam objectDrawParam = ProjectData.ObjectDrawParam;
             if (drawParam != null)
-                drawParam.CopyTo(d);
-            d.Offset += Location + DrawBaseOffset;
-            itemData.Draw(sb, StatusData, FrameIndex, FrameTime, d, CalcLayerDepth(drawParam == null ? Vector2.Zero : drawParam.Offset, sb.GraphicsDevice.Viewport.Height));
+                drawParam.CopyTo(objectDrawParam);
+            objectDrawParam.Offset += Location + DrawBaseOffset;
+            itemData.Draw(sb, StatusData, FrameIndex, FrameTime, objectDrawParam, CalcLayerDepth(drawParam == null ? Vector2.Zero : drawParam.Offset, sb.GraphicsDevice.Viewport.Height));
         }
     }
 }

@@ -104,11 +104,11 @@ namespace ACPlayer.Object
                 return;
 
             //描画パラメータ
-            DrawParam d = ProjectData.ObjectDrawParam;
+            DrawParam objectDrawParam = ProjectData.ObjectDrawParam;
             if (drawParam != null)
-                drawParam.CopyTo(d);
-            d.Offset += Location;
-            this.SrcData.Draw(sb, StatusData, FrameIndex, FrameTime, d);
+                drawParam.CopyTo(objectDrawParam);
+            objectDrawParam.Offset += Location;
+            this.SrcData.Draw(sb, StatusData, FrameIndex, FrameTime, objectDrawParam);
         }
 
         /// <summary>

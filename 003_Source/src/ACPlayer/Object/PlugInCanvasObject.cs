@@ -419,9 +419,9 @@ namespace ACPlayer.Object
             {
                 foreach (DrawObject updateObject in canvasLayerObject.UpdateObjectList)
                 {
-                    AnimeGadgetLayoutObject agOb = updateObject as AnimeGadgetLayoutObject;
-                    if (agOb == null || agOb == srcObject) continue;
-                    if (agOb.FamilyId == srcObject.FamilyId) return false;
+                    AnimeGadgetLayoutObject animeGadgetObject = updateObject as AnimeGadgetLayoutObject;
+                    if (animeGadgetObject == null || animeGadgetObject == srcObject) continue;
+                    if (animeGadgetObject.FamilyId == srcObject.FamilyId) return false;
                 }
             }
             return true;
@@ -440,7 +440,7 @@ namespace ACPlayer.Object
         }
         public void RecycleAll(ACPlayerEngine acPlayerEngine)
         {
-            foreach (CanvasLayerObject clo in CanvasLayerObjects) clo.RecycleAll(acPlayerEngine);
+            foreach (CanvasLayerObject canvasLayerObject in CanvasLayerObjects) canvasLayerObject.RecycleAll(acPlayerEngine);
         }
     }
 }

@@ -51,13 +51,13 @@ namespace ACPlayer.Object
                 return;
 
             //描画パラメータ
-            DrawParam d = ProjectData.ObjectDrawParam;
+            DrawParam objectDrawParam = ProjectData.ObjectDrawParam;
             if (drawParam != null)
-                drawParam.CopyTo(d);
-            d.Offset += Location;
-            Util.MultiplyColor(ref d.Color, ref SrcData.Color);
+                drawParam.CopyTo(objectDrawParam);
+            objectDrawParam.Offset += Location;
+            Util.MultiplyColor(ref objectDrawParam.Color, ref SrcData.Color);
             //描画
-            SrcData.FontItem.Draw(sb, SrcData.TextItem, SrcData.Size, d, this.CalcLayerDepth(drawParam == null ? Vector2.Zero : drawParam.Offset, sb.GraphicsDevice.Viewport.Height));
+            SrcData.FontItem.Draw(sb, SrcData.TextItem, SrcData.Size, objectDrawParam, this.CalcLayerDepth(drawParam == null ? Vector2.Zero : drawParam.Offset, sb.GraphicsDevice.Viewport.Height));
         }
     }
 }
