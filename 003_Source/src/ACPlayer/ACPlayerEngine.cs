@@ -1149,7 +1149,7 @@ namespace ACPlayer
 				else
 				{
 					MemoryType memoryType = (MemoryType)br.ReadByte();
-					if (0 < (int)memoryType && (int)memoryType < 38)
+					if (0 < (int)memoryType && (int)memoryType < ProjectData.MaterialData.SystemMemoryItems.Length)
 					{
 						if (memoryType == MemoryType.RopesValue) break;
 						memoryItem = ProjectData.MaterialData.SystemMemoryItems[(int)memoryType];
@@ -1168,7 +1168,7 @@ namespace ACPlayer
 				else
 				{
 					SwitchType switchType = (SwitchType)br.ReadByte();
-					if (0 < (int)switchType && (int)switchType < 10)
+					if (0 < (int)switchType && (int)switchType < ProjectData.MaterialData.SystemSwitchItems.Length)
 					{
 						if (switchType == SwitchType.Complete) return;
 						switchItem = ProjectData.MaterialData.SystemSwitchItems[(int)switchType];

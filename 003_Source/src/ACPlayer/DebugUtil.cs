@@ -61,12 +61,12 @@ namespace ACPlayer
 		/// <summary>
 		/// 安全エリア色
 		/// </summary>
-		static Color actionSafeAreaColor = new Color(Color.Green, (byte)128);
+		static Color actionSafeAreaColor = new Color(Color.Green, 128);
 
 		/// <summary>
 		/// 非表示エリア色
 		/// </summary>
-		static Color hideSafeAreaColor = new Color(Color.Red, (byte)128);
+		static Color hideSafeAreaColor = new Color(Color.Red, 128);
 
 		/// <summary>
 		/// 安全エリアを描画する

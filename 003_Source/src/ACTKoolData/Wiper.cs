@@ -49,7 +49,7 @@ namespace ACTKoolData
         {
             get
             {
-                return (float)wipeTime.TotalSeconds / (float)WipeTime * 100.0f;
+                return (float)wipeTime.TotalSeconds / WipeTime * 100.0f;
             }
         }
 

@@ -1655,12 +1655,12 @@ namespace ACPlayer.Object
 
                     CreateParam createParam = animeGadgetLayoutObject.AnimeGadgetData.CreateParam;
 
-                    if (((int)createParam.JointType & (int)JointType.Move) == 0)
+                    if ((createParam.JointType & JointType.Move) == 0)
                         animeGadgetLayoutObject.baseRotate = 0f;
                     else
                         animeGadgetLayoutObject.baseRotate = this.baseRotate + frameDrawParam.Rotate;
                     
-                    if (((int)createParam.JointType & (int)JointType.Motion) == 0)
+                    if ((createParam.JointType & JointType.Motion) == 0)
                         animeGadgetLayoutObject.baseScale = Vector2.One;
                     else
                         animeGadgetLayoutObject.baseScale = this.baseScale * frameDrawParam.Scale;
@@ -2534,12 +2534,12 @@ namespace ACPlayer.Object
             this.childGadgetDrawParam.Offset += Vector2.Transform(new Vector2(offsetPercent.X * size.X / 100f, offsetPercent.Y * size.Y / 100f), matrix);
 
             CreateParam createParam = childAnimeGadgetLayoutObject.AnimeGadgetData.CreateParam;
-            if (((int)createParam.JointType & (int)JointType.Move) == (int)JointType.Move)
+            if ((createParam.JointType & JointType.Move) == JointType.Move)
                 this.childGadgetDrawParam.Rotate += frameDrawParam.Rotate;
-            if (((int)createParam.JointType & (int)JointType.Motion) == (int)JointType.Motion)
+            if ((createParam.JointType & JointType.Motion) == JointType.Motion)
                 this.childGadgetDrawParam.Scale *= frameDrawParam.Scale;
 
-            if (((int)createParam.JointType & (int)JointType.Color) == (int)JointType.Color)
+            if ((createParam.JointType & JointType.Color) == JointType.Color)
                 Util.MultiplyColor(ref this.childGadgetDrawParam.Color, ref frameDrawParam.Color);
 
             childAnimeGadgetLayoutObject.Draw(sb, this.childGadgetDrawParam, layerDepth);
@@ -3176,7 +3176,7 @@ namespace ACPlayer.Object
         protected virtual void MoveDir2Vec()
         {
             MoveParam moveParam = this.SrcData.AnimeGadgetData.MoveParam;
-            switch ((DirType)((int)this.MoveDir & (int)0x0F))
+            switch ((DirType)((int)this.MoveDir & 0x0F))
             {
                 case DirType.Left:
                     if (moveParam.UseAcceleration) this.MoveVec.X = -moveParam.Acceleration.X;
@@ -3187,7 +3187,7 @@ namespace ACPlayer.Object
                     else this.MoveVec.X = moveParam.Move.X;
                     break;
             }
-            switch ((DirType)((int)this.MoveDir & (int)0xF0))
+            switch ((DirType)((int)this.MoveDir & 0xF0))
             {
                 case DirType.Up:
                     if (moveParam.UseAcceleration) this.MoveVec.Y = -moveParam.Acceleration.Y;

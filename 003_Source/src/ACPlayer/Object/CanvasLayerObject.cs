@@ -324,7 +324,7 @@ namespace ACPlayer.Object
 			{
 				while (updateEnumerator.MoveNext())
 				{
-					drawObject = (DrawObject)updateEnumerator.Current;
+					drawObject = updateEnumerator.Current;
 					drawObject.UpdateCollision(acPlayerEngine);
 				}
 			}
@@ -341,7 +341,7 @@ namespace ACPlayer.Object
 			{
 				while (updateEnumerator.MoveNext())
 				{
-					drawObject = (DrawObject)updateEnumerator.Current;
+					drawObject = updateEnumerator.Current;
 					drawObject.AdjustLocation(acPlayerEngine);
 				}
 			}
@@ -457,7 +457,7 @@ namespace ACPlayer.Object
 			{
 				while (updateEnumerator.MoveNext())
 				{
-					drawObject = (DrawObject)updateEnumerator.Current;
+					drawObject = updateEnumerator.Current;
 					drawObject.Draw(sb, drawParam);
 				}
 			}
@@ -556,7 +556,7 @@ namespace ACPlayer.Object
 			{
 				while (updateEnumerator.MoveNext())
 				{
-					drawObject = (DrawObject)updateEnumerator.Current;
+					drawObject = updateEnumerator.Current;
 					acPlayerEngine.AddRecycleObject(drawObject);
 				}
 			}

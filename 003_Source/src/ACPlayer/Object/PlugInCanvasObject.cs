@@ -135,7 +135,7 @@ namespace ACPlayer.Object
                 break;
             }
             if (CameraGadgetLayoutObject == null)
-                CameraGadgetLayoutObject = new CameraGadgetLayoutObject((AnimeGadgetLayoutObject)acPlayerEngine.PlayerGadgetLayoutObject,
+                CameraGadgetLayoutObject = new CameraGadgetLayoutObject(acPlayerEngine.PlayerGadgetLayoutObject,
                     new Rectangle(0, 0, SrcData.Width / acPlayerEngine.Viewport.Width, SrcData.Height / acPlayerEngine.Viewport.Height), CanvasLayerObjects[0]);
             CameraGadgetLayoutObject.Initialize(acPlayerEngine);
             //MenuObject
