@@ -1788,8 +1788,8 @@ namespace ACPlayer.Object
 
                         CreateParam createParam = this.SrcData.AnimeGadgetData.CreateParam;
                         Vector2 location = acPlayerEngine.CurrentPlugInCanvas.CameraGadgetLayoutObject.Location;
-                        Vector4 MoveRange = new Vector4(location.X + (createParam.MoveRangeLocationPercent.X * viewWidth / 100f), location.Y + (createParam.MoveRangeLocationPercent.Y * viewHeight / 100f), (createParam.MoveRangeSizePercent.X * viewWidth / 100f), (createParam.MoveRangeSizePercent.Y * viewHeight / 100f));
-                        this.AdjustLocation(ref adjustLocation, MoveRange);
+                        Vector4 moveRange = new Vector4(location.X + (createParam.MoveRangeLocationPercent.X * viewWidth / 100f), location.Y + (createParam.MoveRangeLocationPercent.Y * viewHeight / 100f), (createParam.MoveRangeSizePercent.X * viewWidth / 100f), (createParam.MoveRangeSizePercent.Y * viewHeight / 100f));
+                        this.AdjustLocation(ref adjustLocation, moveRange);
                     }
                     break;
             }
@@ -2027,8 +2027,8 @@ namespace ACPlayer.Object
                 int tileObjectLeft = tileRect.Left / tileWidth;
                 for (float left = tileRect.Left; left <= tileRect.Right; left += tileWidth, tileObjectLeft++)
                 {
-                    Vector4 tileColisionrect = new Vector4(tileObjectLeft * tileWidth, tileObjectTop * tileHeight, tileWidth, tileHeight);
-                    WallStyle wallStyle = this.CheckCollision(collisionRect, tileColisionrect);
+                    Vector4 tileCollisionRect = new Vector4(tileObjectLeft * tileWidth, tileObjectTop * tileHeight, tileWidth, tileHeight);
+                    WallStyle wallStyle = this.CheckCollision(collisionRect, tileCollisionRect);
                     if (wallStyle == WallStyle.None) continue;
 
                     int idxWidth;
@@ -2230,10 +2230,10 @@ namespace ACPlayer.Object
             for (int i = 0; i < tileCount; i++)
             {
                 Point checkTile = this.checkTileList[i];
-                Vector4 tileColisionrect = new Vector4(checkTile.X, checkTile.Y, tileWidth, tileHeight);
+                Vector4 tileCollisionRect = new Vector4(checkTile.X, checkTile.Y, tileWidth, tileHeight);
 
                 Vector2 adjustVec;
-                WallStyle wallStyle = this.CheckCollision(collisionRect, tileColisionrect, base.MoveLocation, out adjustVec, false, true);
+                WallStyle wallStyle = this.CheckCollision(collisionRect, tileCollisionRect, base.MoveLocation, out adjustVec, false, true);
                 if (wallStyle == WallStyle.None) continue;
 
                 int idxWidth;
@@ -3034,12 +3034,12 @@ namespace ACPlayer.Object
             }
             if (max < 100) max = 100;
 
-            float ran = acPlayerEngine.GetRandom(max);
+            float randomValue = acPlayerEngine.GetRandom(max);
             max = 0;
             foreach (CreateData createData in createDatas)
             {
                 max += createData.Percent;
-                if (ran <= max) return createData;
+                if (randomValue <= max) return createData;
             }
             return null;
         }

@@ -109,12 +109,12 @@ namespace ACPlayer.Object
             //CanvasLayerObjectList
             if (!acPlayerEngine.IsLink) acPlayerEngine.PlayerGadgetLayoutObject = null;
             //GadgetLayoutDataを元にオブジェクトを生成
-            byte id = 0;
+            byte layerIdx = 0;
             foreach (CanvasLayerData canvasLayerData in SrcData.CanvasLayerDatas)
             {
-                CanvasLayerObject canvasLayerObject = new CanvasLayerObject(canvasLayerData, this, id, rowTileCount, colTileCount, plugInData);
+                CanvasLayerObject canvasLayerObject = new CanvasLayerObject(canvasLayerData, this, layerIdx, rowTileCount, colTileCount, plugInData);
                 canvasLayerObject.Initialize(acPlayerEngine);
-                CanvasLayerObjects[id++] = canvasLayerObject;
+                CanvasLayerObjects[layerIdx++] = canvasLayerObject;
             }
             CameraGadgetLayoutObject = null;
             foreach (CanvasLayerObject canvasLayerObject in CanvasLayerObjects) 
@@ -183,10 +183,10 @@ namespace ACPlayer.Object
                 //オブジェクトの大きさ調整が必要な配置の場合
                 case WallpaperArrangeType.outer:
                     {
-                        float mainRate = (float)viewportWidth / textureWidth;
-                        float subRate = (float)viewportHeight / textureHeight;
-                        if (mainRate < subRate) viewportHeight += (int)(textureHeight * subRate);
-                        else viewportWidth += (int)(textureWidth * mainRate);
+                        float widthRate = (float)viewportWidth / textureWidth;
+                        float heightRate = (float)viewportHeight / textureHeight;
+                        if (widthRate < heightRate) viewportHeight += (int)(textureHeight * heightRate);
+                        else viewportWidth += (int)(textureWidth * widthRate);
                     }
                     break;
             }
@@ -287,8 +287,8 @@ namespace ACPlayer.Object
         private void DefaultDrawWallpaper(SpriteBatch sb)
         {
             Rectangle drawRect = Rectangle.Empty;
-            int tempX = (int)wallpaperLocation.X;
-            int tempY = (int)wallpaperLocation.Y;
+            int startX = (int)wallpaperLocation.X;
+            int startY = (int)wallpaperLocation.Y;
             int viewportWidth = sb.GraphicsDevice.Viewport.Width;
             int viewportHeight = sb.GraphicsDevice.Viewport.Height;
             int textureWidth = SrcData.WallpaperTexture.Width;
@@ -296,8 +296,8 @@ namespace ACPlayer.Object
             switch (SrcData.WallpaperArrangeType)
             {
                 case WallpaperArrangeType.center:
-                    tempX += (viewportWidth - textureWidth) / 2;
-                    tempY += (viewportHeight - textureHeight) / 2;
+                    startX += (viewportWidth - textureWidth) / 2;
+                    startY += (viewportHeight - textureHeight) / 2;
                     drawRect.Width = textureWidth;
                     drawRect.Height = textureHeight;
                     //本来なら果てしなく横に続く絵を繋げて、壁紙の幅がビューポートよりも小さかった場合は
@@ -313,35 +313,35 @@ namespace ACPlayer.Object
                     break;
                 case WallpaperArrangeType.outer://内側の絵がはみ出るように配置する
                     {
-                        float mainRate = (float)viewportWidth / textureWidth;
-                        float subRate = (float)viewportHeight / textureHeight;
-                        if (mainRate > subRate)
+                        float widthRate = (float)viewportWidth / textureWidth;
+                        float heightRate = (float)viewportHeight / textureHeight;
+                        if (widthRate > heightRate)
                         {
-                            drawRect.Width = (int)(textureWidth * mainRate);
-                            drawRect.Height = (int)(textureHeight * mainRate);
-                            tempY += (viewportHeight - drawRect.Height) / 2;
+                            drawRect.Width = (int)(textureWidth * widthRate);
+                            drawRect.Height = (int)(textureHeight * widthRate);
+                            startY += (viewportHeight - drawRect.Height) / 2;
                         }
                         else
                         {
-                            drawRect.Height = (int)(textureHeight * subRate);
-                            drawRect.Width = (int)(textureWidth * subRate);
-                            tempX += (viewportWidth - drawRect.Width) / 2;
+                            drawRect.Height = (int)(textureHeight * heightRate);
+                            drawRect.Width = (int)(textureWidth * heightRate);
+                            startX += (viewportWidth - drawRect.Width) / 2;
                         }
                     }
                     break;
             }
-            //tempXを修正
-            while (0 < tempX) tempX -= viewportWidth;
-            while (tempX < -viewportWidth) tempX += viewportWidth;
-            //tempYを修正
-            while (0 < tempY) tempY -= viewportHeight;
-            while (tempY < -viewportHeight) tempY += viewportHeight;
-            Rectangle localRect = new Rectangle(0, 0, SrcData.WallpaperTexture.Width, SrcData.WallpaperTexture.Height);
-            for (drawRect.Y = tempY; drawRect.Y < sb.GraphicsDevice.Viewport.Height; drawRect.Y += viewportHeight)
+            //startXを修正
+            while (0 < startX) startX -= viewportWidth;
+            while (startX < -viewportWidth) startX += viewportWidth;
+            //startYを修正
+            while (0 < startY) startY -= viewportHeight;
+            while (startY < -viewportHeight) startY += viewportHeight;
+            Rectangle sourceRect = new Rectangle(0, 0, SrcData.WallpaperTexture.Width, SrcData.WallpaperTexture.Height);
+            for (drawRect.Y = startY; drawRect.Y < sb.GraphicsDevice.Viewport.Height; drawRect.Y += viewportHeight)
             {
-                for (drawRect.X = tempX; drawRect.X < sb.GraphicsDevice.Viewport.Width;drawRect.X += viewportWidth)
+                for (drawRect.X = startX; drawRect.X < sb.GraphicsDevice.Viewport.Width;drawRect.X += viewportWidth)
                 {
-                    sb.Draw(SrcData.WallpaperTexture, drawRect, localRect, Color.White);
+                    sb.Draw(SrcData.WallpaperTexture, drawRect, sourceRect, Color.White);
                 }
             }
         }
