@@ -616,7 +616,7 @@ namespace ACPlayer
 		private void checkPauseKey(GamePadState gamePadState)
 		{
 
-			for (int i = 0; i < 4; i++)
+			for (int i = 0; i < ControllerTypes.Length; i++)
 			{
 				bool pauseKey = gameControllerState.IsButtonPressImpact(i, Buttons.Start);
 				bool backKey = gameControllerState.IsButtonPressImpact(i, Buttons.Back);

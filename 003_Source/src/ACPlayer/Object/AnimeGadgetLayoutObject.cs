@@ -3305,21 +3305,21 @@ namespace ACPlayer.Object
                         {
                             switch (idx)
                             {
-                                case 0:
+                                case (int)FaceDirType.Right:
                                     movedir = DirType.Right;
                                     break;
-                                case 1:
+                                case (int)FaceDirType.Left:
                                     movedir = DirType.Left;
                                     break;
-                                case 2:
+                                case (int)FaceDirType.Down:
                                     movedir = DirType.Down;
                                     break;
-                                case 3:
+                                case (int)FaceDirType.Up:
                                     movedir = DirType.Up;
                                     break;
                             }
                         }
-                        if (this.FaceDir == FaceDirType.None && idx < 4) this.faceDir = (FaceDirType)idx;
+                        if (this.FaceDir == FaceDirType.None && idx < (int)FaceDirType.Count) this.faceDir = (FaceDirType)idx;
                     }
                     else idx = (int)putdir;
                 }

@@ -378,7 +378,7 @@ namespace ACPlayer.Object
 			case PlugIn.CourseType.Curve:
 			case PlugIn.CourseType.CurveLoop: {
 				var offsetIdx = this.coursePointIndex - 1;
-				for (int i = 0; i < 4; i++) {
+				for (int i = 0; i < CurvePointOffsets.Length; i++) {
 					if (0 <= offsetIdx) {
 						if (this.CourseGadgetData.CoursePointDatas.Length <= offsetIdx) offsetIdx -= this.CourseGadgetData.CoursePointDatas.Length;
 					} else offsetIdx += this.CourseGadgetData.CoursePointDatas.Length;
