@@ -1,7 +1,5 @@
 using System.Collections.Generic;
 
-#region ItemInfoData
-
 namespace ACTKoolData.Menu
 {
     public class ItemInfoData
@@ -199,23 +197,3 @@ namespace ACTKoolData.Menu
         }
     }
 }
-#endregion
-
-#region HorzMeterLayoutData
-
-namespace ACTKoolData.Menu
-{
-    /// <summary>
-    /// 横向きメーターのキャンバスに表示するためのレイアウト情報
-    /// </summary>
-    public class HorzMeterLayoutData : MeterLayoutData
-    {
-        protected override void UpdateDrawSize()
-        {
-            //横に描画する時は、横の長さだけレイアウトから変動させます。
-            this.DrawSize.X = this.Size.X * this.MemoryItem.Value / this.MaxMemoryItem.Value;
-            this.DrawSize.Y = this.Size.Y;
-        }
-    }
-}
-#endregion

@@ -1,29 +1,3 @@
-#region AudioItem
-namespace ACTKoolData.Material
-{
-    public class AudioItem
-    {
-        private string cueName;
-        [Microsoft.Xna.Framework.Content.ContentSerializerIgnore]
-        public string CueName
-        {
-            get { return cueName; }
-            set { cueName = value; }
-        }
-    }
-}
-#endregion
-
-#region BGMItem
-namespace ACTKoolData.Material
-{
-    public class BGMItem : AudioItem
-    {
-    }
-}
-#endregion
-
-#region SEItem
 namespace ACTKoolData.Material
 {
     public class SEItem : AudioItem
@@ -67,4 +41,3 @@ namespace ACTKoolData.Material
         }
     }
 }
-#endregion

@@ -1,0 +1,6 @@
+namespace ACTKoolData.Material
+{
+    public class BGMItem : AudioItem
+    {
+    }
+}
