@@ -281,7 +281,7 @@ namespace ACTKoolData
                     if (commaFormat)
                         SetComma(nfi, ref numberBuffIdx, ref grpIdx, ref grpCount);
 
-                    numberBuff[--numberBuffIdx] = (char)((int)'0' + (number % 10));
+                    numberBuff[--numberBuffIdx] = (char)('0' + (number % 10));
                 }
 
                 if (!zeroSet && negative && numberBuffIdx > 0)

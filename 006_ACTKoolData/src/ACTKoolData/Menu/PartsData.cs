@@ -299,8 +299,8 @@ namespace ACTKoolData.Menu
             {
                 /// 拡大指定の描画
                 /// 描画拡大率。
-                float xScale = (float)xLine / xSegment;
-                float yScale = (float)yLine / ySegment;
+                float xScale = xLine / xSegment;
+                float yScale = yLine / ySegment;
 
                 Vector2 scale = Vector2.Zero;
 

@@ -72,7 +72,7 @@ namespace ACTKoolData.PlugIn
 			ChangeSpeakerName = str = string.Empty;
 
 			// SE関連
-			PlaySEName = str = str;
+			PlaySEName = str;
 
 			// BGM関連
 			ChangeBGMName = str;

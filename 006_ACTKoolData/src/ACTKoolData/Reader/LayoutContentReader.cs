@@ -12,7 +12,7 @@ namespace ACTKoolData.Reader
 		protected override T Read(ContentReader input, T existingInstance)
 		{
 			// 親の読み込み
-			Util.ReadLayoutData(input, (object)existingInstance as LayoutData);
+			Util.ReadLayoutData(input, existingInstance as LayoutData);
 			return existingInstance;
 		}
 	}

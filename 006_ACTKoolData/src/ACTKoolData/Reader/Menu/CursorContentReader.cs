@@ -34,7 +34,7 @@ namespace ACTKoolData.Reader.Menu
                 Animation.StatusData statusData = new Animation.StatusData();
 
                 //フレーム情報読み込み
-                statusData.FrameDatas = ((KoolData.Util.ReadTransformFrameDatas(input, result.AnimeInfoData.PatternWidth, result.AnimeInfoData.PatternHeight)));
+                statusData.FrameDatas = KoolData.Util.ReadTransformFrameDatas(input, result.AnimeInfoData.PatternWidth, result.AnimeInfoData.PatternHeight);
 
                 //ステータスデータ登録
                 result.StatusDataDic.Add((byte)statusType, statusData);

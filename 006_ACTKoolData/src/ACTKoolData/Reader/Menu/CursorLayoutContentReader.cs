@@ -41,7 +41,7 @@ namespace ACTKoolData.Reader.Menu
 
 		protected override CursorLayoutData Read(ContentReader input, CursorLayoutData existingInstance)
 		{
-			ProjectData projectData = ((object)input.ContentManager as ProjectContentManager).ProjectData;
+			ProjectData projectData = (input.ContentManager as ProjectContentManager).ProjectData;
 			CursorLayoutData instance = base.Read(input, new CursorLayoutData());
 			instance.CursorData = projectData.MenuData.GetCursorData(instance.ObjectName);
 			instance.MemoryName = input.ReadString();

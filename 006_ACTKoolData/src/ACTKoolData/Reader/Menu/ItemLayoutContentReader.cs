@@ -67,7 +67,7 @@ namespace ACTKoolData.Reader.Menu
 
             for (int i = 0; i < count; i++)
             {
-                StatusParamType statusParamType = (StatusParamType)input.ReadObject<StatusParamType>();
+                StatusParamType statusParamType = input.ReadObject<StatusParamType>();
 
                 /// 辞書に追加。
                 itemLayoutData.StatusParamOffsetDic.Add((byte)statusParamType, input.ReadVector2());

@@ -12,7 +12,7 @@ namespace ACTKoolData.Reader.PlugIn
 	{
 		protected override T Read(ContentReader input, T existingInstance)
 		{
-			GadgetLayoutData instance = (object)base.Read(input, existingInstance) as GadgetLayoutData;
+			GadgetLayoutData instance = base.Read(input, existingInstance) as GadgetLayoutData;
 			instance.Color = input.ReadColor();
 			instance.CourseName = input.ReadString();
 			instance.CoursePointName = input.ReadString();

@@ -12,7 +12,7 @@ namespace ACTKoolData.Reader.PlugIn
 	{
 		protected override ItemGadgetLayoutData Read(ContentReader input, ItemGadgetLayoutData existingInstance)
 		{
-			MenuData menuData = ((object)input.ContentManager as PlugInContentManager).ProjectData.MenuData;
+			MenuData menuData = (input.ContentManager as PlugInContentManager).ProjectData.MenuData;
 			ItemGadgetLayoutData instance = base.Read(input, new ItemGadgetLayoutData());
 			instance.ItemData = menuData.GetItemData(instance.ObjectName);
 			return instance;

@@ -13,10 +13,10 @@ namespace ACTKoolData.Reader.PlugIn
 	{
 		protected override T Read(ContentReader input, T existingInstance)
 		{
-			PlugInContentManager plugInContentManager = (object)input.ContentManager as PlugInContentManager;
+			PlugInContentManager plugInContentManager = input.ContentManager as PlugInContentManager;
 			PlugInData plugInData = (plugInContentManager == null) ? null : plugInContentManager.PlugInData;
-			MaterialData materialData = ((object)input.ContentManager as ProjectContentManager).ProjectData.MaterialData;
-			LinkCanvasEffectParam effectParam = (object)base.Read(input, existingInstance) as LinkCanvasEffectParam;
+			MaterialData materialData = (input.ContentManager as ProjectContentManager).ProjectData.MaterialData;
+			LinkCanvasEffectParam effectParam = base.Read(input, existingInstance) as LinkCanvasEffectParam;
 			// 数値変更プレイヤーガジェットアクションリソースデータ
 			effectParam.ChangePlayerActionProgramName = input.ReadString();
 			if (plugInData != null)

@@ -13,8 +13,8 @@ namespace ACTKoolData.Reader.PlugIn
 	{
 		protected override T Read(ContentReader input, T existingInstance)
 		{
-			MaterialData materialData = ((object)input.ContentManager as ProjectContentManager).ProjectData.MaterialData;
-			LinkEffectParam effectParam = (object)existingInstance as LinkEffectParam;
+			MaterialData materialData = (input.ContentManager as ProjectContentManager).ProjectData.MaterialData;
+			LinkEffectParam effectParam = existingInstance as LinkEffectParam;
 			effectParam.WipeEffect = input.ReadObject<WipeEffectType>();
 			effectParam.BGMEffect = input.ReadObject<BGMEffectType>();
 			effectParam.ChangeBGMName = input.ReadString();
