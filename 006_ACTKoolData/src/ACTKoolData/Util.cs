@@ -299,11 +299,11 @@ namespace ACTKoolData
             //指定桁数に満たない分を埋める
             if (numberBuffIdx > 0 && idx < writePlace && writePlace == place)
             {
-                char iStr;
+                char fillChar;
                 if (zeroSet)
-                    iStr = '0';
+                    fillChar = '0';
                 else
-                    iStr = ' ';
+                    fillChar = ' ';
 
                 for (; numberBuffIdx > 0 && idx < writePlace; idx++)
                 {
@@ -311,7 +311,7 @@ namespace ACTKoolData
                     if (zeroSet && commaFormat)
                         SetComma(nfi, ref numberBuffIdx, ref grpIdx, ref grpCount);
 
-                    numberBuff[--numberBuffIdx] = iStr;
+                    numberBuff[--numberBuffIdx] = fillChar;
                 }
 
                 if (zeroSet && negative && numberBuffIdx > 0)
@@ -362,16 +362,16 @@ namespace ACTKoolData
         /// <typeparam name="T">値の型</typeparam>
         /// <param name="dataDic">取得を行うdictionaryデータ</param>
         /// <param name="key">取得をする対象のキー</param>
-        /// <param name="exist">キーが存在しない時の先頭要素の取得を可能にする</param>
+        /// <param name="firstIfMissing">キーが存在しない時の先頭要素の取得を可能にする</param>
         /// <returns>取得した値</returns>
-        public static T GetData<T>(Dictionary<string, T> dataDic, string key, bool exist)
+        public static T GetData<T>(Dictionary<string, T> dataDic, string key, bool firstIfMissing)
         {
             //データの取得
             if (key != string.Empty && dataDic.ContainsKey(key))
                 return dataDic[key];
             else
             {
-                if (exist && dataDic.Count > 0)
+                if (firstIfMissing && dataDic.Count > 0)
                 {
                     var enumerator = dataDic.GetEnumerator();
                     enumerator.MoveNext();

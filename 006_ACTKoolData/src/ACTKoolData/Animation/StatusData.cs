@@ -22,8 +22,8 @@ namespace ACTKoolData.Animation
 
         public bool IsAnime {
             get {
-                foreach(FrameData fd in FrameDatas){
-                    if (fd.Time > 0f) return true;
+                foreach(FrameData frameData in FrameDatas){
+                    if (frameData.Time > 0f) return true;
                 }
                 return false;
             }

@@ -53,9 +53,9 @@ namespace ACTKoolData.PlugIn
         {
             if (null != AnimeInfoData)
             {
-                DrawParam dp = statusData.GetDrawParam(frameIdx, time);
-                dp.Offset += AnimeInfoData.DrawBaseOffset;
-                AnimeInfoData.Draw(sb, statusData.FrameDatas[frameIdx], dp, drawParam, layerDepth);
+                DrawParam frameDrawParam = statusData.GetDrawParam(frameIdx, time);
+                frameDrawParam.Offset += AnimeInfoData.DrawBaseOffset;
+                AnimeInfoData.Draw(sb, statusData.FrameDatas[frameIdx], frameDrawParam, drawParam, layerDepth);
             }
         }
     }

@@ -49,7 +49,7 @@ namespace ACTKoolData.PlugIn
 			base.InitializeName( name );
 
 			//行動プログラムを初期化
-			foreach ( System.Collections.Generic.KeyValuePair<string, ActionProgramData> k in ActionProgramDataDic ) k.Value.InitializeName( k.Key );
+			foreach ( System.Collections.Generic.KeyValuePair<string, ActionProgramData> pair in ActionProgramDataDic ) pair.Value.InitializeName( pair.Key );
 		}
 
 		//起動時
@@ -61,13 +61,13 @@ namespace ACTKoolData.PlugIn
 			if ( CheckHitObject ) return;
 
 			//行動プログラムを確認
-			foreach ( System.Collections.Generic.KeyValuePair<string, ActionProgramData> k in ActionProgramDataDic )
+			foreach ( System.Collections.Generic.KeyValuePair<string, ActionProgramData> pair in ActionProgramDataDic )
 			{
 				//分岐がない時は飛ばす
-				if ( k.Value.ActionProgramBranchConditionDatas == null ) continue;
+				if ( pair.Value.ActionProgramBranchConditionDatas == null ) continue;
 
 				//判定が発生したら喧嘩する
-				foreach ( ActionProgramBranchConditionData apbcd in k.Value.ActionProgramBranchConditionDatas ) if ( apbcd.HitObject ) CheckHitObject = true;
+				foreach ( ActionProgramBranchConditionData branchCondition in pair.Value.ActionProgramBranchConditionDatas ) if ( branchCondition.HitObject ) CheckHitObject = true;
 
 				//喧嘩したら抜ける
 				if ( CheckHitObject ) break;

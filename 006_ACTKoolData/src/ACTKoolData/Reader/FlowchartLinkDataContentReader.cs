@@ -11,11 +11,11 @@ namespace ACTKoolData.Reader
         protected override FlowchartLinkData Read(Microsoft.Xna.Framework.Content.ContentReader input, FlowchartLinkData existingInstance)
         {
             //シートのリンク情報をセットする
-            FlowchartLinkData FlowchartLinkData = new FlowchartLinkData();
-            FlowchartLinkData.LocationParam = input.ReadObject<ACTKoolData.PlugIn.LinkLocationParam>();
-            FlowchartLinkData.BeforeEffectParam = input.ReadObject<ACTKoolData.PlugIn.LinkEffectParam>();
-            FlowchartLinkData.AfterEffectParam = input.ReadObject<ACTKoolData.PlugIn.LinkCanvasEffectParam>();
-            return FlowchartLinkData;
+            FlowchartLinkData flowchartLinkData = new FlowchartLinkData();
+            flowchartLinkData.LocationParam = input.ReadObject<ACTKoolData.PlugIn.LinkLocationParam>();
+            flowchartLinkData.BeforeEffectParam = input.ReadObject<ACTKoolData.PlugIn.LinkEffectParam>();
+            flowchartLinkData.AfterEffectParam = input.ReadObject<ACTKoolData.PlugIn.LinkCanvasEffectParam>();
+            return flowchartLinkData;
         }
     }
 }

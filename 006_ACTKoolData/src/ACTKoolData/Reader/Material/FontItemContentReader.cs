@@ -10,19 +10,19 @@ namespace ACTKoolData.Reader.Material
                 //文字の配置数を取得
                 int letterNum = input.ReadInt32();
                 //素材を初期化
-                ACTKoolData.Material.ImageFontItem FontItem = new ACTKoolData.Material.ImageFontItem(letterNum);
+                ACTKoolData.Material.ImageFontItem imageFontItem = new ACTKoolData.Material.ImageFontItem(letterNum);
                 //テクスチャ素材を読み込み
-                FontItem.Texture = Util.LoadTexture(input.ContentManager, input.ReadString());
+                imageFontItem.Texture = Util.LoadTexture(input.ContentManager, input.ReadString());
                 //文字の横間隔を取得
-                FontItem.ColumnSpace = input.ReadInt32();
+                imageFontItem.ColumnSpace = input.ReadInt32();
                 //文字の縦間隔を取得
-                FontItem.LineSpace = input.ReadInt32();
+                imageFontItem.LineSpace = input.ReadInt32();
                 //文字高さを取得
-                FontItem.FontHeight = input.ReadInt32();
+                imageFontItem.FontHeight = input.ReadInt32();
                 //スペースの横幅を取得
-                FontItem.SpaceWidth = input.ReadInt32();
+                imageFontItem.SpaceWidth = input.ReadInt32();
                 //全角スペースの横幅を取得
-                FontItem.DoubleSpaceWidth = input.ReadInt32();
+                imageFontItem.DoubleSpaceWidth = input.ReadInt32();
                 //配置定義を回して情報を取得
                 //eachはstructなので参照渡しにできないので、fori文使用
                 for (int i = 0; i < letterNum; i++)
@@ -34,9 +34,9 @@ namespace ACTKoolData.Reader.Material
                     int y = input.ReadInt32();
                     int width = input.ReadInt32();
                     //素材にセット
-                    FontItem.AddArrangementRect(letter, new Microsoft.Xna.Framework.Rectangle(x, y, width, FontItem.FontHeight));
+                    imageFontItem.AddArrangementRect(letter, new Microsoft.Xna.Framework.Rectangle(x, y, width, imageFontItem.FontHeight));
                 }
-                return FontItem;
+                return imageFontItem;
             }
             else
             {
@@ -45,15 +45,15 @@ namespace ACTKoolData.Reader.Material
                 Microsoft.Xna.Framework.Graphics.SpriteFont spriteFont = Util.LoadSpriteFont(input.ContentManager, input.ReadString());
 
                 //フォントのオブジェクトを作成
-                ACTKoolData.Material.TTFFontItem FontItem = new ACTKoolData.Material.TTFFontItem();
-                FontItem.SpriteFont = spriteFont;
+                ACTKoolData.Material.TTFFontItem ttfFontItem = new ACTKoolData.Material.TTFFontItem();
+                ttfFontItem.SpriteFont = spriteFont;
 
                 //文字の横間隔を取得
-                FontItem.ColumnSpace = input.ReadInt32();
+                ttfFontItem.ColumnSpace = input.ReadInt32();
                 //文字の縦間隔を取得
-                FontItem.LineSpace = input.ReadInt32();
+                ttfFontItem.LineSpace = input.ReadInt32();
 
-                return FontItem;
+                return ttfFontItem;
             }
         }
     }

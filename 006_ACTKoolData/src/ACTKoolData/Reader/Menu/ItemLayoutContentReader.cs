@@ -18,11 +18,11 @@ namespace ACTKoolData.Reader.Menu
         {
             /// [1]
             /// Layout３のリーダにより LayoutData に変わる元の情報を読み取る。
-            MenuData mdata = (input.ContentManager as ProjectContentManager).ProjectData.MenuData;
+            MenuData menuData = (input.ContentManager as ProjectContentManager).ProjectData.MenuData;
 
             ItemLayoutData itemLayoutData = base.Read(input, new ItemLayoutData());
 
-            itemLayoutData.ItemData = mdata.GetItemData(itemLayoutData.ObjectName);
+            itemLayoutData.ItemData = menuData.GetItemData(itemLayoutData.ObjectName);
 
             itemLayoutData.ConnectIndex = input.ReadByte();
 

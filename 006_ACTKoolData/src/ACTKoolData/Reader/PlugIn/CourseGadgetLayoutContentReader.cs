@@ -10,37 +10,37 @@ namespace ACTKoolData.Reader.PlugIn
         {
             //メモリ情報取得
             ProjectData rootData = (input.ContentManager as PlugInContentManager).ProjectData;
-            ACTKoolData.Material.MaterialData MaterialData = rootData.MaterialData;
+            ACTKoolData.Material.MaterialData materialData = rootData.MaterialData;
 
-            ACTKoolData.PlugIn.CourseGadgetLayoutData CourseGadgetLayoutData = new ACTKoolData.PlugIn.CourseGadgetLayoutData();
-            CourseGadgetLayoutData.Location = input.ReadVector2();
-            CourseGadgetLayoutData.CourseType = input.ReadObject<ACTKoolData.PlugIn.CourseType>();
-            CourseGadgetLayoutData.Loop = input.ReadBoolean();
-            CourseGadgetLayoutData.TurnLoop = input.ReadBoolean();
-            CourseGadgetLayoutData.LoopCount = input.ReadInt32();
-            CourseGadgetLayoutData.MemoryName = input.ReadString();
-            CourseGadgetLayoutData.MemoryItem = MaterialData.GetMemoryItem(CourseGadgetLayoutData.MemoryName);
+            ACTKoolData.PlugIn.CourseGadgetLayoutData courseGadgetLayoutData = new ACTKoolData.PlugIn.CourseGadgetLayoutData();
+            courseGadgetLayoutData.Location = input.ReadVector2();
+            courseGadgetLayoutData.CourseType = input.ReadObject<ACTKoolData.PlugIn.CourseType>();
+            courseGadgetLayoutData.Loop = input.ReadBoolean();
+            courseGadgetLayoutData.TurnLoop = input.ReadBoolean();
+            courseGadgetLayoutData.LoopCount = input.ReadInt32();
+            courseGadgetLayoutData.MemoryName = input.ReadString();
+            courseGadgetLayoutData.MemoryItem = materialData.GetMemoryItem(courseGadgetLayoutData.MemoryName);
 
-            CourseGadgetLayoutData.CoursePointDataDic = input.ReadObject<System.Collections.Generic.Dictionary<string, ACTKoolData.PlugIn.CoursePointData>>();
+            courseGadgetLayoutData.CoursePointDataDic = input.ReadObject<System.Collections.Generic.Dictionary<string, ACTKoolData.PlugIn.CoursePointData>>();
 
-            if (CourseGadgetLayoutData.CoursePointDataDic.Count < 3)
+            if (courseGadgetLayoutData.CoursePointDataDic.Count < 3)
             {
                 //データ数が足りないので直線にしちゃう
-                CourseGadgetLayoutData.CourseType = ACTKoolData.PlugIn.CourseType.Line;
+                courseGadgetLayoutData.CourseType = ACTKoolData.PlugIn.CourseType.Line;
             }
 
-            CourseGadgetLayoutData.CoursePointDatas = new ACTKoolData.PlugIn.CoursePointData[CourseGadgetLayoutData.CoursePointDataDic.Count];
+            courseGadgetLayoutData.CoursePointDatas = new ACTKoolData.PlugIn.CoursePointData[courseGadgetLayoutData.CoursePointDataDic.Count];
 
-            System.Collections.Generic.Dictionary<string, ACTKoolData.PlugIn.CoursePointData>.Enumerator enumCoursePointData = CourseGadgetLayoutData.CoursePointDataDic.GetEnumerator();
+            System.Collections.Generic.Dictionary<string, ACTKoolData.PlugIn.CoursePointData>.Enumerator enumCoursePointData = courseGadgetLayoutData.CoursePointDataDic.GetEnumerator();
             float setTime = 0f;
             int cnt = 0;
             while (enumCoursePointData.MoveNext())
             {
                 enumCoursePointData.Current.Value.StartTime = setTime;
-                CourseGadgetLayoutData.CoursePointDatas[cnt++] = enumCoursePointData.Current.Value;
+                courseGadgetLayoutData.CoursePointDatas[cnt++] = enumCoursePointData.Current.Value;
                 setTime += enumCoursePointData.Current.Value.Time;
             }
-            return CourseGadgetLayoutData;
+            return courseGadgetLayoutData;
         }
     }
 }

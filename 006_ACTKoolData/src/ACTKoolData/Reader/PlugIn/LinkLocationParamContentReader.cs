@@ -7,10 +7,10 @@ namespace ACTKoolData.Reader.PlugIn
     {
         protected override T Read(ContentReader input, T existingInstance)
         {
-            LinkLocationParam plugInLink = existingInstance as LinkLocationParam;
-            plugInLink.Layer = input.ReadByte();
-            plugInLink.Location = input.ReadVector2();
-            plugInLink.Size = input.ReadVector2();
+            LinkLocationParam linkLocationParam = existingInstance as LinkLocationParam;
+            linkLocationParam.Layer = input.ReadByte();
+            linkLocationParam.Location = input.ReadVector2();
+            linkLocationParam.Size = input.ReadVector2();
             return existingInstance;
         }
     }

@@ -5,13 +5,13 @@ namespace ACTKoolData.Reader.PlugIn
 		protected override ACTKoolData.PlugIn.TileParam Read( Microsoft.Xna.Framework.Content.ContentReader input, ACTKoolData.PlugIn.TileParam existingInstance )
 		{
 			//コンテントマネージャ取得
-			PlugInContentManager pcm = input.ContentManager as PlugInContentManager;
+			PlugInContentManager plugInContentManager = input.ContentManager as PlugInContentManager;
 
 			//プロジェクトデータを取得
-			ACTKoolData.Material.MaterialData md = pcm.ProjectData.MaterialData;
+			ACTKoolData.Material.MaterialData materialData = plugInContentManager.ProjectData.MaterialData;
 
 			//プラグインデータを取得
-			ACTKoolData.PlugIn.PlugInData pid = pcm.PlugInData;
+			ACTKoolData.PlugIn.PlugInData plugInData = plugInContentManager.PlugInData;
 
 			ACTKoolData.PlugIn.TileParam tileParam = new ACTKoolData.PlugIn.TileParam();
 
@@ -23,7 +23,7 @@ namespace ACTKoolData.Reader.PlugIn
 
 			tileParam.TriggerSwitchName = input.ReadString();
 
-			tileParam.TriggerSwitchItem = md.GetSwitchItem( tileParam.TriggerSwitchName );
+			tileParam.TriggerSwitchItem = materialData.GetSwitchItem( tileParam.TriggerSwitchName );
 
 			tileParam.TriggerTime = input.ReadBoolean();
 
@@ -33,17 +33,17 @@ namespace ACTKoolData.Reader.PlugIn
 
 			tileParam.PlaySEName = input.ReadString();
 
-			tileParam.PlaySEItem = md.GetSEItem( tileParam.PlaySEName );
+			tileParam.PlaySEItem = materialData.GetSEItem( tileParam.PlaySEName );
 
 			tileParam.CreateGadgetName = input.ReadString();
 
-			tileParam.CreateGadgetData = pid.GetAnimeGadgetData( tileParam.CreateGadgetName );
+			tileParam.CreateGadgetData = plugInData.GetAnimeGadgetData( tileParam.CreateGadgetName );
 
 			tileParam.ChangeSwitchName = input.ReadString();
 
 			if ( tileParam.ChangeSwitchName != string.Empty )
 			{
-				tileParam.ChangeSwitchItem = md.GetSwitchItem( tileParam.ChangeSwitchName );
+				tileParam.ChangeSwitchItem = materialData.GetSwitchItem( tileParam.ChangeSwitchName );
 
 				tileParam.ChangeOn = input.ReadBoolean();
 			}
@@ -52,7 +52,7 @@ namespace ACTKoolData.Reader.PlugIn
 
 			if ( tileParam.ChangeMemoryName != string.Empty )
 			{
-				tileParam.ChangeMemoryItem = md.GetMemoryItem( tileParam.ChangeMemoryName );
+				tileParam.ChangeMemoryItem = materialData.GetMemoryItem( tileParam.ChangeMemoryName );
 
 				tileParam.ChangeMemoryValue = input.ReadSingle();
 			}
