@@ -4,7 +4,6 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
-using KoolData = ACTKoolData;
 using Animation = ACTKoolData.Animation;
 using Material = ACTKoolData.Material;
 using ACTKoolData.Reader;

@@ -1,6 +1,5 @@
 using Microsoft.Xna.Framework.Content;
 using System.Collections.Generic;
-using KoolData = ACTKoolData;
 
 namespace ACTKoolData.Reader.Menu
 {
@@ -34,7 +33,7 @@ namespace ACTKoolData.Reader.Menu
                 Animation.StatusData statusData = new Animation.StatusData();
 
                 //フレーム情報読み込み
-                statusData.FrameDatas = KoolData.Util.ReadTransformFrameDatas(input, result.AnimeInfoData.PatternWidth, result.AnimeInfoData.PatternHeight);
+                statusData.FrameDatas = Util.ReadTransformFrameDatas(input, result.AnimeInfoData.PatternWidth, result.AnimeInfoData.PatternHeight);
 
                 //ステータスデータ登録
                 result.StatusDataDic.Add((byte)statusType, statusData);
