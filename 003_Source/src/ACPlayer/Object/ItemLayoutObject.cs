@@ -74,9 +74,9 @@ namespace ACPlayer.Object
 		{
 			if (SrcData == null || !Show) return;
 
-			DrawParam frameDrawParam = ProjectData.ObjectDrawParam;
-			if (drawParam != null) drawParam.CopyTo(frameDrawParam);
-			frameDrawParam.Offset += Location;
+			DrawParam objectDrawParam = ProjectData.ObjectDrawParam;
+			if (drawParam != null) drawParam.CopyTo(objectDrawParam);
+			objectDrawParam.Offset += Location;
 
 			DrawParam itemDrawParam;
 			ItemData itemData;
@@ -97,26 +97,26 @@ namespace ACPlayer.Object
 			if (itemData == null) return;
 			if (!itemData.InfoData.IsVisible) return;
 
-			itemData.Draw(sb, animeFrameData, itemDrawParam, frameDrawParam, 1f);
+			itemData.Draw(sb, animeFrameData, itemDrawParam, objectDrawParam, 1f);
 
 			if (SrcData.ShowInfoText && SrcData.InfoTextFontItem != null && itemData.InfoData.InfoTextItem != null)
-				SrcData.InfoTextFontItem.DirectDraw(sb, itemData.InfoData.InfoTextItem, SrcData.InfoTextOffset + frameDrawParam.Offset, itemDrawParam);
+				SrcData.InfoTextFontItem.DirectDraw(sb, itemData.InfoData.InfoTextItem, SrcData.InfoTextOffset + objectDrawParam.Offset, itemDrawParam);
 
 			if (SrcData.StatusParamFontItem != null) {
 				if (SrcData.ShowImage) {
-					frameDrawParam.Offset += SrcData.ImageOffset;
-					itemData.Draw(sb, animeFrameData, itemDrawParam, frameDrawParam, 0f);
-					frameDrawParam.Offset -= SrcData.ImageOffset;
+					objectDrawParam.Offset += SrcData.ImageOffset;
+					itemData.Draw(sb, animeFrameData, itemDrawParam, objectDrawParam, 0f);
+					objectDrawParam.Offset -= SrcData.ImageOffset;
 				}
 
-				if (SrcData.ShowPrice) DrawNumber(sb, itemData.InfoData.Price, SrcData.PriceOffset, frameDrawParam, itemDrawParam);
+				if (SrcData.ShowPrice) DrawNumber(sb, itemData.InfoData.Price, SrcData.PriceOffset, objectDrawParam, itemDrawParam);
 				if (SrcData.ShowCount) {
 					int count;
 					if (itemData.InfoData.SetMemoryItem == null) count = 0;
 					else count = (int)itemData.InfoData.SetMemoryItem.Value;
-					DrawNumber(sb, count, SrcData.CountOffset, frameDrawParam, itemDrawParam);
+					DrawNumber(sb, count, SrcData.CountOffset, objectDrawParam, itemDrawParam);
 				}
-				if (SrcData.ShowMaxCount) DrawNumber(sb, itemData.InfoData.MaxCount, SrcData.MaxCountOffset, frameDrawParam, itemDrawParam);
+				if (SrcData.ShowMaxCount) DrawNumber(sb, itemData.InfoData.MaxCount, SrcData.MaxCountOffset, objectDrawParam, itemDrawParam);
 
 				if (0 < SrcData.StatusParamOffsetDic.Count) {
 					foreach (ItemParamData itemParamData in itemData.InfoData.ItemParamDataList) {
@@ -127,7 +127,7 @@ namespace ACPlayer.Object
 								if (acPlayerEngine.PlayerGadgetLayoutObject == null) statusValue = 0;
 								else statusValue = (int)(itemParamData.Param * acPlayerEngine.PlayerGadgetLayoutObject.GetStatusParam(itemParamData.StatusParamType) / 100f);
 							}
-							DrawNumber(sb, statusValue, SrcData.StatusParamOffsetDic[(byte)itemParamData.StatusParamType], frameDrawParam, itemDrawParam);
+							DrawNumber(sb, statusValue, SrcData.StatusParamOffsetDic[(byte)itemParamData.StatusParamType], objectDrawParam, itemDrawParam);
 						}
 					}
 				}
