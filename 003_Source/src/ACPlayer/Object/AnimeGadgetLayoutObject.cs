@@ -4186,12 +4186,11 @@ namespace ACPlayer.Object
                 Vector2 topRight = new Vector2((maxXToX + minYToX), (maxXToY + minYToY));
                 Vector2 bottomRight = new Vector2((maxXToX + maxYToX), (maxXToY + maxYToY));
                 Vector2 bottomLeft = new Vector2((minXToX + maxYToX), (minXToY + maxYToY));
-                Vector2 two = new Vector2(2f);
 
-                this.collisionVector1.Initialize((topRight - topLeft) / two);
-                this.collisionVector2.Initialize((bottomLeft - topLeft) / two);
+                this.collisionVector1.Initialize((topRight - topLeft) / 2f);
+                this.collisionVector2.Initialize((bottomLeft - topLeft) / 2f);
 
-                this.centerPosition = (topLeft + bottomRight) / two;
+                this.centerPosition = (topLeft + bottomRight) / 2f;
             }
 
             public void Initialize(Vector2 location, Vector4 rect, DrawParam drawParam, float baseRotate, Vector2 baseScale, Vector2 baseOffset)
